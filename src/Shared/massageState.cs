@@ -1,0 +1,11 @@
+namespace Shared
+{
+    /// <summary>
+    /// Tells apart the main page from any other page.
+    /// </summary>
+    public enum massageState
+    {
+        mainPage,
+        otherPage
+    }
+}
