@@ -1,27 +1,16 @@
 using Android.App;
 using Microsoft.Xna.Framework;
 using Android.Content;
-using Android.Util;
 using Android.Content.PM;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.OS;
 using Android.Gms.Ads;
-using Android.Gms.Ads.Doubleclick;
-using Android.Gms.Ads.Purchase;
-using Android.Gms.Ads.Formats;
-using Xamarin;
-using Java.Interop;
-using Android.Gms.Ads.Identifier;
-using Android.Text;
-using Android.Telephony;
 using Android.Gms.Ads.Reward;
 using DBHelper;
 using Com.Ironsource.Mediationsdk.Sdk;
 using Com.Ironsource.Mediationsdk;
 using Com.Ironsource.Mediationsdk.Integration;
-using Com.Ironsource.Adapters.Admob;
 using Com.Ironsource.Mediationsdk.Logger;
 using Com.Ironsource.Mediationsdk.Model;
 

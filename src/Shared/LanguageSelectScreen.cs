@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
 
 using Shared.Helpers;
-using Android.Content.Res;
 using Android.Content;
 namespace Shared
 {

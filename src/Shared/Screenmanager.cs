@@ -18,11 +18,8 @@ using System.Threading;
 
 #if __ANDROID__
 using Android.Views;
-using Android.Util;
 using MyCamera;
 using MyCamera.ViewportAdapters;
-using Android.Graphics.Drawables;
-using Android.Graphics;
 using Android.Content;
 using Android.Content.PM;
 using Android.App;
