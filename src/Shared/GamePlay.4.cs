@@ -374,7 +374,7 @@ namespace Shared
             isPathComplete = false;
             isAlreadyVisitPortal = isAlreadyVisitVioletPortal = isAlreadyVisitGreenPortal = false;
             _listOfBlocks.Add(new Block(_startRow, _startCol));
-            CheckForSingle(virtualMatrix[_startRow, _startCol].Substring(7, 1), _startRow, _startCol);
+            CheckForSingle(virtualMatrix[_startRow, _startCol].Substring(6, 1), _startRow, _startCol);
         }
 
         /// <summary>

@@ -14,7 +14,13 @@ namespace Shared
     {
         public ScreenManager screenManager;
         public static SpriteFont gameFont;
-        public GestureSample gesture;
+
+        /// <summary>The gesture the screen read last; the screen manager's hit tests read it as gesture1.</summary>
+        public GestureSample gesture
+        {
+            get { return ScreenManager.gesture1; }
+            set { ScreenManager.gesture1 = value; }
+        }
         public bool isTopAddAvailable, isBottomAddAvailable, isServerAddAvailable;
         public List<string> wordsList = new List<string>();
         public int Button_Width;
