@@ -56,7 +56,7 @@ namespace Shared
                     }
 
                     // The skip button responds only when skipping is allowed for this level.
-                    if (can_skip_level && screenManager.checkPoints(Rectangle(110, 670, _assets[0].Width, _assets[0].Height)))
+                    if (can_skip_level && screenManager.checkPoints(Rectangle(110, 670, _assets[14].Width, _assets[14].Height)))
                     {
                         if (MainPage.TotalCoins >= 50)
                             ShowSkipConfirmDialog();

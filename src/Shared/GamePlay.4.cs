@@ -47,11 +47,12 @@ namespace Shared
         public int _startRow, _startCol, _endRow, _endCol, lowerRow;
         public AudioEffect _coin_sound, _star_sound;
 
-        private List<Block> _listOfBlocks = new List<Block>();
+        internal List<Block> _listOfBlocks = new List<Block>();
         private List<SaveState> _listOfStates = new List<SaveState>();
         private List<Help> _listOfHelp = new List<Help>();
         private List<TweenTexture2D> _listOfInitials = new List<TweenTexture2D>();
-        private bool isPathComplete, canDetectTouch, isTargetFound, isPreviousMouseClick, isCurrentMouseClick;
+        internal bool isPathComplete, canDetectTouch;
+        private bool isTargetFound, isPreviousMouseClick, isCurrentMouseClick;
         private bool isRotatePiece, isMoving, islevelComplete, islevelFailed, isUpdatePath, islinearPath;
         private bool _DrawHelp, can_skip_level, isRotationTouchEnable;
         private bool isAlreadyVisitPortal, isAlreadyVisitVioletPortal, isAlreadyVisitGreenPortal;
@@ -113,7 +114,7 @@ namespace Shared
             string[] files =
             {
                 "digits", null, null, "board", "rotate", "balls", "background", "banner", "coin", null,
-                "complete", "coinbox", "images", "gift", null, "record", "dot", "star", "dot_on", "highlight",
+                "complete", "coinbox", "images", "gift", "skip", "record", "dot", "star", "dot_on", "highlight",
                 "ballbutton", "button", "panel", "cancel", "confirm"
             };
             for (int i = 0; i < files.Length; i++)
@@ -732,7 +733,7 @@ namespace Shared
             spriteBatch.Draw(_assets[13], new Vector2(15, 660), Color.White);
             if (can_skip_level)
             {
-                spriteBatch.Draw(MainPage.Instance._images, new Rectangle(110, 670, 60, 60), _sprites["btn-skip"]._source, Color.White);
+                spriteBatch.Draw(_assets[14], new Vector2(110, 670), Color.White);
                 spriteBatch.DrawString(gameFont, "50", new Vector2(176, 682), _fontColor, 0, Vector2.Zero, 0.4f, SpriteEffects.None, 0);
             }
             spriteBatch.Draw(MainPage.Instance._images, new Rectangle(345, 660, 60, 60), _sprites["game_btn_retry"]._source, Color.White);

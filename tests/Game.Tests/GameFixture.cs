@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using System.Threading;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input.Touch;
+using Shared;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Starts the game once, as the host example does (Activity1 through the Android stand-in), on a
+    /// thread of its own, with its saved progress in a fresh home folder. Tests act on the game loop
+    /// through the activity's UI thread and touch the 480x800 window as a finger would.
+    /// </summary>
+    public sealed class GameFixture : IDisposable
+    {
+        private readonly Thread gameThread;
+        public readonly string Home;
+
+        public GameFixture()
+        {
+            Home = Path.Combine(Path.GetTempPath(), "letmeroll-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Home);
+            Environment.SetEnvironmentVariable("HOME", Home);
+            gameThread = new Thread(() => new Activity1().Launch()) { IsBackground = true };
+            gameThread.Start();
+            WaitUntil(() => ScreenManager.updateableGameScreen == MainPage.Instance, 60);
+        }
+
+        /// <summary>Runs the action on the game loop and waits for it.</summary>
+        public void Run(Action action)
+        {
+            Get(() => { action(); return true; });
+        }
+
+        public T Get<T>(Func<T> read)
+        {
+            while (Activity1._instance == null)
+                Thread.Sleep(50);
+            T result = default(T);
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                Activity1._instance.RunOnUiThread(() =>
+                {
+                    try { result = read(); }
+                    catch (Exception e) { error = e; }
+                    done.Set();
+                });
+                Assert.True(done.Wait(TimeSpan.FromSeconds(30)), "the game loop did not answer");
+            }
+            if (error != null)
+                throw new Exception("on the game loop", error);
+            return result;
+        }
+
+        public void WaitUntil(Func<bool> condition, int seconds = 20)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!Get(condition))
+            {
+                Assert.True(DateTime.Now < end, "timed out waiting");
+                Thread.Sleep(50);
+            }
+        }
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+                Run(() => { });
+        }
+
+        public void Tap(int x, int y)
+        {
+            Run(() => Android.Device.DeviceFeeder.Touch(TouchLocationState.Pressed, new Vector2(x, y), 1000));
+            Frames(2);
+            Run(() => Android.Device.DeviceFeeder.Touch(TouchLocationState.Released, new Vector2(x, y), 1000));
+            Frames(3);
+        }
+
+        /// <summary>A finger's drag: pressed, moved 10 px at a time, released.</summary>
+        public void Drag(int x1, int y1, int x2, int y2)
+        {
+            var from = new Vector2(x1, y1);
+            var to = new Vector2(x2, y2);
+            Run(() => Android.Device.DeviceFeeder.Touch(TouchLocationState.Pressed, from, 1001));
+            Frames(2);
+            Run(() =>
+            {
+                float distance = Vector2.Distance(from, to);
+                for (float d = 10; d < distance; d += 10)
+                    Android.Device.DeviceFeeder.Touch(TouchLocationState.Moved, Vector2.Lerp(from, to, d / distance), 1001);
+                Android.Device.DeviceFeeder.Touch(TouchLocationState.Moved, to, 1001);
+                Android.Device.DeviceFeeder.Touch(TouchLocationState.Released, to, 1001);
+            });
+            Frames(3);
+        }
+
+        /// <summary>Centre of a board cell on the screen.</summary>
+        public static Point Cell(int row, int col)
+        {
+            return new Point(GamePlay.leftGap + col * GamePlay.imageWidth + GamePlay.imageWidth / 2, GamePlay.upperGap + row * GamePlay.imageHeight + GamePlay.imageHeight / 2);
+        }
+
+        public void Dispose()
+        {
+            Run(() => ScreenManager._instance.Game.Exit());
+            gameThread.Join(TimeSpan.FromSeconds(20));
+        }
+    }
+
+    [CollectionDefinition("game")]
+    public class GameCollection : ICollectionFixture<GameFixture> { }
+}
