@@ -43,6 +43,8 @@ namespace Shared
         }
 
         public static bool CheckForVersion;
+        /// <summary>The studio's ad server; the AD_SERVER environment variable points the game at another one.</summary>
+        public static string AdServer = Environment.GetEnvironmentVariable("AD_SERVER") ?? "http://www.adserver.example";
         public static string UserAgent=string.Empty;
         #endregion
 
@@ -58,7 +60,7 @@ namespace Shared
                 if (!CheckForVersion)
                 {
                     String s = MainPage.LevelNumber[0] + "." + MainPage.LevelNumber[1] + "." + MainPage.LevelNumber[2] + "." + MainPage.LevelNumber[3] + "." + MainPage.LevelNumber[4] + "." + MainPage.LevelNumber[5];
-                    Url = "http://www.adserver.example/CheckNewVersionAndroid.aspx?game=" + ScreenManager.Game_Name + "&level=" + s;
+                    Url = AdServer + "/CheckNewVersionAndroid.aspx?game=" + ScreenManager.Game_Name + "&level=" + s;
 
                     request = HttpWebRequest.Create(Url) as HttpWebRequest;                               //Create http webrequest from http url
                     request.UserAgent = UserAgent;                                             //Set user-agent string.
@@ -66,7 +68,7 @@ namespace Shared
                 }
                 else
                 {
-                    Url = "http://www.adserver.example/Ads_Android.aspx?app_name=" + ScreenManager.Game_Name;
+                    Url = AdServer + "/Ads_Android.aspx?app_name=" + ScreenManager.Game_Name;
                     request = HttpWebRequest.Create(Url) as HttpWebRequest;                     //Create http webrequest from http url
                     request.UserAgent = UserAgent;                                   //Set user-agent string.
                     request.BeginGetResponse(new AsyncCallback(AfterRequest), null);  //Begin asynchronus response to get web response.

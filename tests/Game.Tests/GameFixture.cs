@@ -11,8 +11,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Starts the game once, as the host example does (Activity1 through the Android stand-in), on a
-    /// thread of its own, with its saved progress in a fresh home folder. Tests act on the game loop
+    /// Starts the game once, as the host example does (the ad server stand-in, then Activity1 through
+    /// the Android stand-in), on a thread of its own, with its saved progress in a fresh home folder. Tests act on the game loop
     /// through the activity's UI thread and touch the 480x800 window as a finger would.
     /// </summary>
     public sealed class GameFixture : IDisposable
@@ -25,6 +25,7 @@ namespace Game.Tests
             Home = Path.Combine(Path.GetTempPath(), "letmeroll-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Home);
             Environment.SetEnvironmentVariable("HOME", Home);
+            Environment.SetEnvironmentVariable("AD_SERVER", AdServer.AdServerStandIn.Start());
             gameThread = new Thread(() => new Activity1().Launch()) { IsBackground = true };
             gameThread.Start();
             WaitUntil(() => ScreenManager.updateableGameScreen == MainPage.Instance, 60);
