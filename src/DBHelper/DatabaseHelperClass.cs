@@ -31,7 +31,7 @@ namespace DBHelper
     {
         public static string DatabasePath
         {
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "letmeroll.db3"); }
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "letmeroll.db3"); }
         }
 
         /// <summary>What a first start saves: sound and music on, 50 coins, the first ball owned and selected.</summary>

@@ -80,7 +80,7 @@ namespace Game.Tests
             Assert.Same(RatePopUp.Instance, game.Get(() => ScreenManager.updateableGameScreen));
             game.Run(() => MainPage.GetCScoreList());
             Assert.Equal(10, game.Get(() => MainPage.settingArray[3]));
-            game.Frames(40);
+            game.WaitForField<bool>(RatePopUp.Instance, "can_touch_detect", ready => ready);
             game.Tap(345, 530);
             game.WaitUntil(() => MainPage.is_mode_unlock.All(unlocked => unlocked));
             Assert.Equal(1, game.Get(() => MainPage.settingArray[2]));

@@ -12,19 +12,18 @@ namespace Game.Tests
 {
     /// <summary>
     /// Starts the game once, as the host example does (the ad server stand-in, then Activity1 through
-    /// the Android stand-in), on a thread of its own, with its saved progress in a fresh home folder. Tests act on the game loop
+    /// the Android stand-in), on a thread of its own, starting with no saved progress (the tests'
+    /// home folder is their own, see test.runsettings). Tests act on the game loop
     /// through the activity's UI thread and touch the 480x800 window as a finger would.
     /// </summary>
     public sealed class GameFixture : IDisposable
     {
         private readonly Thread gameThread;
-        public readonly string Home;
 
         public GameFixture()
         {
-            Home = Path.Combine(Path.GetTempPath(), "letmeroll-test-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Home);
-            Environment.SetEnvironmentVariable("HOME", Home);
+            Directory.CreateDirectory(Environment.GetEnvironmentVariable("HOME"));
+            File.Delete(DBHelper.DatabaseHelperClass.DatabasePath);
             Environment.SetEnvironmentVariable("AD_SERVER", AdServer.AdServerStandIn.Start());
             gameThread = new Thread(() => new Activity1().Launch()) { IsBackground = true };
             gameThread.Start();
@@ -66,6 +65,13 @@ namespace Game.Tests
                 Assert.True(DateTime.Now < end, "timed out waiting");
                 Thread.Sleep(50);
             }
+        }
+
+        /// <summary>Waits until a private field of a screen satisfies the condition (a tween has landed, say).</summary>
+        public void WaitForField<T>(object screen, string field, Func<T, bool> condition)
+        {
+            var info = screen.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            WaitUntil(() => condition((T)info.GetValue(screen)));
         }
 
         public void Frames(int count)

@@ -1,0 +1,143 @@
+using Microsoft.Xna.Framework;
+using Shared;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Each mode's own rules and the level tools, played through the running game.</summary>
+    [Collection("game")]
+    public class ModeTests
+    {
+        private readonly GameFixture game;
+
+        public ModeTests(GameFixture fixture)
+        {
+            game = fixture;
+            game.Run(() => ScreenManager._instance.setCurrentScreen(MainPage.Instance));
+        }
+
+        private void OpenLevel(int mode, int level)
+        {
+            game.Run(() =>
+            {
+                GamePlay.Instance.SetMode(mode);
+                GamePlay.actual_level = level;
+                ScreenManager._instance.setCurrentScreen(GamePlay.Instance);
+            });
+            game.WaitUntil(() => GamePlay.Instance.canDetectTouch);
+        }
+
+        private void Slide(int fromRow, int fromCol, int toRow, int toCol)
+        {
+            Point from = GameFixture.Cell(fromRow, fromCol), to = GameFixture.Cell(toRow, toCol);
+            game.Drag(from.X, from.Y, to.X, to.Y);
+        }
+
+        private void WaitForSummary(bool complete)
+        {
+            game.WaitUntil(() => ScreenManager.updateableGameScreen == GameSummary.Instance, 30);
+            Assert.Equal(complete, game.Get(() => GameSummary.isLevelComplete));
+        }
+
+        [Fact]
+        public void Star_mode_counts_the_stars_the_ball_rolls_over()
+        {
+            OpenLevel(1, 1);
+            Slide(1, 2, 0, 2);
+            WaitForSummary(true);
+            Assert.Equal(2, game.Get(() => GamePlay.Instance.starCount));
+        }
+
+        [Fact]
+        public void Rotation_mode_turns_a_tapped_tile_a_quarter_turn()
+        {
+            OpenLevel(2, 1);
+            Point cell = GameFixture.Cell(0, 1);
+            game.Tap(cell.X, cell.Y);
+            game.WaitUntil(() => GamePlay.virtualMatrix[0, 1] == "MovableH");
+            Assert.Equal(90f, game.Get(() => GamePlay.Instance._rotationValueMatrix[0, 1]));
+            WaitForSummary(true);
+        }
+
+        [Theory]
+        [InlineData("MovableH", "MovableV")]
+        [InlineData("FixedV", "FixedH")]
+        [InlineData("FixedLD", "FixedLU")]
+        [InlineData("MovableLU", "MovableUR")]
+        [InlineData("FixedUR", "FixedDR")]
+        [InlineData("FixedDR", "FixedLD")]
+        [InlineData("MovableLDUR", "MovableLUDR")]
+        [InlineData("FixedLUDR", "FixedLDUR")]
+        [InlineData("FixedCross", "FixedCross")]
+        public void A_quarter_turn_names_the_turned_tile(string before, string after)
+        {
+            Assert.Equal(after, GamePlay.RotatedName(before));
+        }
+
+        [Fact]
+        public void Moving_mode_completes_when_the_tile_arrives_in_time_and_fails_on_a_missing_tile()
+        {
+            OpenLevel(3, 1);
+            Slide(1, 3, 0, 3);
+            WaitForSummary(true);
+
+            game.Run(() => { ScreenManager._instance.swapScreen(); GamePlay.Instance.ReInitialize(); GameSummary.isLevelComplete = false; });
+            WaitForSummary(false);
+            Assert.Equal(0, game.Get(() => GamePlay.Instance.moves));
+        }
+
+        [Fact]
+        public void Portal_mode_jumps_the_path_to_the_paired_portal()
+        {
+            OpenLevel(4, 1);
+            Slide(1, 1, 2, 1);
+            game.WaitUntil(() => GamePlay.Instance.isPathComplete);
+            Assert.Equal(new Point(2, 0), game.Get(() => new Point(GamePlay.Instance._listOfBlocks[2].row, GamePlay.Instance._listOfBlocks[2].col)));
+            WaitForSummary(true);
+        }
+
+        [Fact]
+        public void Combine_mode_takes_the_top_tile_of_a_plate_and_undo_puts_it_back()
+        {
+            OpenLevel(5, 3);
+            Slide(1, 1, 0, 1);
+            game.WaitUntil(() => GamePlay.Instance.moves == 1);
+            game.Run(() => GamePlay.Instance.ReInitialize());
+            game.WaitUntil(() => GamePlay.Instance.canDetectTouch);
+            Slide(1, 1, 1, 0);
+            game.WaitUntil(() => GamePlay.Instance.moves == 1 && GamePlay.Instance.canDetectTouch);
+            Assert.Equal("MovableH", game.Get(() => GamePlay.virtualMatrix[1, 0]));
+            Assert.Equal(1, game.Get(() => GamePlay.Instance._listOfPlates[0].overLapped_count()));
+            game.Tap(445, 690);
+            Assert.Equal("None", game.Get(() => GamePlay.virtualMatrix[1, 0]));
+            Assert.Equal(2, game.Get(() => GamePlay.Instance._listOfPlates[0].overLapped_count()));
+            Slide(1, 1, 0, 1);
+            WaitForSummary(true);
+        }
+
+        private void WaitForPauseMenu()
+        {
+            game.WaitForField<TweenAccesors.TweenTexture2D[]>(MessageBox.Instance, "_tweenAnimations", buttons => buttons[4].getScale() == new Vector2(0.6f, 0.6f));
+        }
+
+        [Fact]
+        public void The_pause_menu_switches_the_sound_continues_and_goes_to_the_menu()
+        {
+            OpenLevel(0, 1);
+            game.Run(() => ScreenManager._instance.onBackKey());
+            Assert.Same(MessageBox.Instance, game.Get(() => ScreenManager.updateableGameScreen));
+            WaitForPauseMenu();
+            int sound = game.Get(() => MainPage.settingArray[0]);
+            game.Tap(200, 315);
+            Assert.Equal(1 - sound, game.Get(() => MainPage.settingArray[0]));
+            game.Tap(200, 315);
+            game.Tap(200, 525);
+            game.WaitUntil(() => ScreenManager.updateableGameScreen == GamePlay.Instance);
+
+            game.Run(() => ScreenManager._instance.onBackKey());
+            WaitForPauseMenu();
+            game.Tap(200, 385);
+            game.WaitUntil(() => ScreenManager.updateableGameScreen == MainPage.Instance);
+        }
+    }
+}
