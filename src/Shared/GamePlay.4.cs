@@ -75,8 +75,9 @@ namespace Shared
         private Vector2 _coin_position = new Vector2(30, 40);
         private float coin_scale = 0.6f;
 
-        // The level editor: its palette, in the order LevelMakeTouch counts the palette cells.
-        public static bool isLevelEditor;
+        // The level editor, a developer's tool that LEVEL_EDITOR=1 turns on: taps on a level go to
+        // LevelMakeTouch. Its palette is in the order LevelMakeTouch counts the palette cells.
+        public static bool isLevelEditor = Environment.GetEnvironmentVariable("LEVEL_EDITOR") == "1";
         private int selectedColor = -1;
         private static readonly string[] _blocks =
         {

@@ -36,7 +36,7 @@ namespace Game.Tests
                 GamePlay.actual_level = 1;
                 ScreenManager._instance.setCurrentScreen(GamePlay.Instance);
             });
-            game.WaitUntil(() => ScreenManager._instance.IsRewardLoaded(), 10);
+            game.WaitUntil(() => ScreenManager._instance.IsRewardLoaded() && !ScreenManager._instance.can_load_reward_video, 10);
             int coins = game.Get(() => MainPage.TotalCoins);
             game.Tap(50, 695);
             game.WaitUntil(() => MainPage.TotalCoins == coins + 10);

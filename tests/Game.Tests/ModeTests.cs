@@ -139,5 +139,25 @@ namespace Game.Tests
             game.Tap(200, 385);
             game.WaitUntil(() => ScreenManager.updateableGameScreen == MainPage.Instance);
         }
+    
+        [Fact]
+        public void The_level_editor_paints_the_picked_palette_tile_and_the_save_strip_clears_the_board()
+        {
+            OpenLevel(0, 1);
+            game.Run(() => GamePlay.isLevelEditor = true);
+            try
+            {
+                game.Tap(90, 90);
+                Point cell = GameFixture.Cell(2, 1);
+                game.Tap(cell.X, cell.Y);
+                Assert.Equal("FixedH", game.Get(() => GamePlay.virtualMatrix[2, 1]));
+                game.Tap(240, 760);
+                Assert.Equal("None", game.Get(() => GamePlay.virtualMatrix[0, 0]));
+            }
+            finally
+            {
+                game.Run(() => GamePlay.isLevelEditor = false);
+            }
+        }
     }
 }
