@@ -421,10 +421,10 @@ namespace Shared
             _slidingTile = null;
             isTargetFound = false;
             moves++;
-            TracePath();
-            if (isMoving)
-                canDetectTouch = true;
-            else if (isPathComplete)
+            // In Moving mode the ball is already under way: it finds its own path, tile by tile.
+            if (!isMoving)
+                TracePath();
+            if (isPathComplete && !isMoving)
                 StartRolling();
             else
                 canDetectTouch = true;

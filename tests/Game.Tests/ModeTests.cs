@@ -75,15 +75,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Moving_mode_completes_when_the_tile_arrives_in_time_and_fails_on_a_missing_tile()
+        public void Moving_mode_fails_on_a_missing_tile_and_completes_when_the_tile_comes_in_time()
         {
             OpenLevel(3, 1);
-            Slide(1, 3, 0, 3);
-            WaitForSummary(true);
-
-            game.Run(() => { ScreenManager._instance.swapScreen(); GamePlay.Instance.ReInitialize(); GameSummary.isLevelComplete = false; });
             WaitForSummary(false);
             Assert.Equal(0, game.Get(() => GamePlay.Instance.moves));
+
+            game.Tap(312, 512);
+            game.WaitUntil(() => ScreenManager.updateableGameScreen == GamePlay.Instance && GamePlay.Instance.canDetectTouch);
+            game.WaitForField<int>(GamePlay.Instance, "_lastCol", col => col == 1);
+            Slide(1, 3, 0, 3);
+            WaitForSummary(true);
         }
 
         [Fact]
