@@ -30,12 +30,7 @@ namespace Game.Tests
         [Fact]
         public void The_gift_box_plays_a_video_for_ten_coins_and_without_one_opens_the_message_box()
         {
-            game.Run(() =>
-            {
-                GamePlay.Instance.SetMode(0);
-                GamePlay.actual_level = 1;
-                ScreenManager._instance.setCurrentScreen(GamePlay.Instance);
-            });
+            game.OpenLevel(0, 1);
             game.WaitUntil(() => ScreenManager._instance.IsRewardLoaded() && !ScreenManager._instance.can_load_reward_video, 10);
             int coins = game.Get(() => MainPage.TotalCoins);
             game.Tap(50, 695);

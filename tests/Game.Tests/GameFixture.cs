@@ -106,6 +106,18 @@ namespace Game.Tests
             Frames(3);
         }
 
+        /// <summary>Opens a level of a mode, as the level page does, and waits until the board takes touches.</summary>
+        public void OpenLevel(int mode, int level)
+        {
+            Run(() =>
+            {
+                GamePlay.Instance.SetMode(mode);
+                GamePlay.actual_level = level;
+                ScreenManager._instance.setCurrentScreen(GamePlay.Instance);
+            });
+            WaitUntil(() => GamePlay.Instance.canDetectTouch);
+        }
+
         /// <summary>Centre of a board cell on the screen.</summary>
         public static Point Cell(int row, int col)
         {

@@ -19,17 +19,6 @@ namespace Game.Tests
             game.Run(() => ScreenManager._instance.setCurrentScreen(MainPage.Instance));
         }
 
-        private void OpenLevel(int mode, int level)
-        {
-            game.Run(() =>
-            {
-                GamePlay.Instance.SetMode(mode);
-                GamePlay.actual_level = level;
-                ScreenManager._instance.setCurrentScreen(GamePlay.Instance);
-            });
-            game.WaitUntil(() => GamePlay.Instance.canDetectTouch);
-        }
-
         [Fact]
         public void Start_reaches_the_main_page_with_every_sheet_loaded()
         {
@@ -72,7 +61,7 @@ namespace Game.Tests
         [Fact]
         public void A_classic_level_solved_by_a_drag_ends_in_the_summary_and_opens_the_next_level()
         {
-            OpenLevel(0, 1);
+            game.OpenLevel(0, 1);
             Point from = GameFixture.Cell(1, 2), to = GameFixture.Cell(0, 2);
             game.Drag(from.X, from.Y, to.X, to.Y);
             game.WaitUntil(() => ScreenManager.updateableGameScreen == GameSummary.Instance);
@@ -87,7 +76,7 @@ namespace Game.Tests
         [Fact]
         public void Undo_puts_the_slid_tile_back()
         {
-            OpenLevel(0, 2);
+            game.OpenLevel(0, 2);
             Point from = GameFixture.Cell(1, 0), to = GameFixture.Cell(1, 1);
             game.Drag(from.X, from.Y, to.X, to.Y);
             game.WaitUntil(() => GamePlay.Instance.moves == 1 && GamePlay.Instance.canDetectTouch);
@@ -101,7 +90,7 @@ namespace Game.Tests
         [Fact]
         public void More_moves_than_the_level_asks_earn_fewer_stars()
         {
-            OpenLevel(0, 2);
+            game.OpenLevel(0, 2);
             int[][] slides = { new[] { 1, 0, 1, 1 }, new[] { 1, 1, 1, 0 }, new[] { 1, 0, 1, 1 }, new[] { 1, 1, 0, 1 } };
             for (int i = 0; i < slides.Length; i++)
             {

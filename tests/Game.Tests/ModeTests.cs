@@ -16,17 +16,6 @@ namespace Game.Tests
             game.Run(() => ScreenManager._instance.setCurrentScreen(MainPage.Instance));
         }
 
-        private void OpenLevel(int mode, int level)
-        {
-            game.Run(() =>
-            {
-                GamePlay.Instance.SetMode(mode);
-                GamePlay.actual_level = level;
-                ScreenManager._instance.setCurrentScreen(GamePlay.Instance);
-            });
-            game.WaitUntil(() => GamePlay.Instance.canDetectTouch);
-        }
-
         private void Slide(int fromRow, int fromCol, int toRow, int toCol)
         {
             Point from = GameFixture.Cell(fromRow, fromCol), to = GameFixture.Cell(toRow, toCol);
@@ -42,7 +31,7 @@ namespace Game.Tests
         [Fact]
         public void Star_mode_counts_the_stars_the_ball_rolls_over()
         {
-            OpenLevel(1, 1);
+            game.OpenLevel(1, 1);
             Slide(1, 2, 0, 2);
             WaitForSummary(true);
             Assert.Equal(2, game.Get(() => GamePlay.Instance.starCount));
@@ -51,7 +40,7 @@ namespace Game.Tests
         [Fact]
         public void Rotation_mode_turns_a_tapped_tile_a_quarter_turn()
         {
-            OpenLevel(2, 1);
+            game.OpenLevel(2, 1);
             Point cell = GameFixture.Cell(0, 1);
             game.Tap(cell.X, cell.Y);
             game.WaitUntil(() => GamePlay.virtualMatrix[0, 1] == "MovableH");
@@ -77,7 +66,7 @@ namespace Game.Tests
         [Fact]
         public void Moving_mode_fails_on_a_missing_tile_and_completes_when_the_tile_comes_in_time()
         {
-            OpenLevel(3, 1);
+            game.OpenLevel(3, 1);
             WaitForSummary(false);
             Assert.Equal(0, game.Get(() => GamePlay.Instance.moves));
 
@@ -91,7 +80,7 @@ namespace Game.Tests
         [Fact]
         public void Portal_mode_jumps_the_path_to_the_paired_portal()
         {
-            OpenLevel(4, 1);
+            game.OpenLevel(4, 1);
             Slide(1, 1, 2, 1);
             game.WaitUntil(() => GamePlay.Instance.isPathComplete);
             Assert.Equal(new Point(2, 0), game.Get(() => new Point(GamePlay.Instance._listOfBlocks[2].row, GamePlay.Instance._listOfBlocks[2].col)));
@@ -101,7 +90,7 @@ namespace Game.Tests
         [Fact]
         public void Combine_mode_takes_the_top_tile_of_a_plate_and_undo_puts_it_back()
         {
-            OpenLevel(5, 3);
+            game.OpenLevel(5, 3);
             Slide(1, 1, 0, 1);
             game.WaitUntil(() => GamePlay.Instance.moves == 1);
             game.Run(() => GamePlay.Instance.ReInitialize());
@@ -125,7 +114,7 @@ namespace Game.Tests
         [Fact]
         public void The_pause_menu_switches_the_sound_continues_and_goes_to_the_menu()
         {
-            OpenLevel(0, 1);
+            game.OpenLevel(0, 1);
             game.Run(() => ScreenManager._instance.onBackKey());
             Assert.Same(MessageBox.Instance, game.Get(() => ScreenManager.updateableGameScreen));
             WaitForPauseMenu();
@@ -145,7 +134,7 @@ namespace Game.Tests
         [Fact]
         public void The_level_editor_paints_the_picked_palette_tile_and_the_save_strip_clears_the_board()
         {
-            OpenLevel(0, 1);
+            game.OpenLevel(0, 1);
             game.Run(() => GamePlay.isLevelEditor = true);
             try
             {
