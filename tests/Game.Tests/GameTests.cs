@@ -140,5 +140,25 @@ namespace Game.Tests
             Assert.Equal(new Vector2(240, 400), world[1]);
             Assert.Equal((int)BoxingMode.Pillarbox, (int)world[2].X);
         }
+    
+        [Fact]
+        public void Saved_progress_keeps_the_best_stars_and_fewest_moves_and_a_new_start_keeps_saved_values()
+        {
+            var database = new DBHelper.DatabaseHelperClass();
+            database.CreateDatabase();
+            Assert.Null(database.GetLevelScore("Test", 1));
+            database.StoreLevelScore("Test", 1, 2, 5);
+            database.StoreLevelScore("Test", 1, 3, 7);
+            database.StoreLevelScore("Test", 1, 1, 4);
+            DBHelper.LevelScore score = database.GetLevelScore("Test", 1);
+            Assert.Equal(3, score.Stars);
+            Assert.Equal(4, score.BestMoves);
+
+            string coins = database.GetAllInfo()["coins"];
+            database.UpdateNewInfo("coins", "7");
+            database.CreateDatabase();
+            Assert.Equal("7", database.GetAllInfo()["coins"]);
+            database.UpdateNewInfo("coins", coins);
+        }
     }
 }
