@@ -32,8 +32,8 @@ namespace Shared
             undo_col = _undo_col;
             present_row = _present_row;
             present_col = _present_col;
-            // The values are read from the grids when the record is created, so it must be built
-            // before the move changes them.
+            // The values are read from the grids when the record is created, so it is built once
+            // the move has put the tile in its new cell: Undo moves each value back to the other.
             present_value = GamePlay.virtualMatrix[_present_row, _present_col];
             undo_value = GamePlay.virtualMatrix[_undo_row, _undo_col];
 
