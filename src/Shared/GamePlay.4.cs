@@ -174,6 +174,13 @@ namespace Shared
         /// </summary>
         public override void ReInitialize()
         {
+            // Past the mode's last level (next, or a skip, on it) the packs are shown again.
+            if (actual_level > valid_levels.Count)
+            {
+                actual_level = valid_levels.Count;
+                screenManager.setCurrentScreen(CastleScreen.Instance);
+                return;
+            }
             screenManager.tweenManager.killTarget(_rotatePiece);
             string[] fields = ReadLevelFile()[valid_levels[actual_level - 1] - 1].Split('~');
             totalTurns = Convert.ToInt32(fields[0]);
