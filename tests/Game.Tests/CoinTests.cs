@@ -1,4 +1,5 @@
 using System.Linq;
+using Microsoft.Xna.Framework;
 using Android.App;
 using Shared;
 using Shared.Helpers;
@@ -80,6 +81,21 @@ namespace Game.Tests
             game.WaitUntil(() => MainPage.is_mode_unlock.All(unlocked => unlocked));
             Assert.Equal(1, game.Get(() => MainPage.settingArray[2]));
             Assert.Contains(game.Get(() => AlertDialog.Shown.ToList()), d => d.Title == "Review Reward");
+        }
+    
+        [Fact]
+        public void Next_after_the_ninth_level_shows_the_rate_popup_until_the_game_is_rated()
+        {
+            game.WaitUntil(() => ScreenManager._instance.IsInternetAvailable);
+            game.Run(() => MainPage.settingArray[2] = 0);
+            game.OpenLevel(0, 9);
+            Point from = GameFixture.Cell(1, 2), to = GameFixture.Cell(1, 1);
+            game.Drag(from.X, from.Y, to.X, to.Y);
+            game.WaitUntil(() => ScreenManager.updateableGameScreen == GameSummary.Instance);
+            game.WaitForField<bool>(GameSummary.Instance, "canDetectTouch", ready => ready);
+            game.Tap(355, 620);
+            game.WaitUntil(() => ScreenManager.updateableGameScreen == RatePopUp.Instance);
+            Assert.Equal(10, game.Get(() => GamePlay.actual_level));
         }
     }
 }
