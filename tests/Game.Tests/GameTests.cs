@@ -76,7 +76,7 @@ namespace Game.Tests
         [Fact]
         public void Next_on_the_last_level_of_a_mode_returns_to_the_packs()
         {
-            game.OpenLevel(0, 3);
+            game.OpenLevel(1, 3);
             game.Run(() => { GamePlay.actual_level++; GamePlay.Instance.ReInitialize(); });
             Assert.Same(CastleScreen.Instance, game.Get(() => ScreenManager.updateableGameScreen));
             Assert.Equal(3, game.Get(() => GamePlay.actual_level));
