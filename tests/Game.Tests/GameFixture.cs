@@ -19,6 +19,7 @@ namespace Game.Tests
     public sealed class GameFixture : IDisposable
     {
         private readonly Thread gameThread;
+        private int touchId = 1000;
 
         public GameFixture()
         {
@@ -80,11 +81,13 @@ namespace Game.Tests
                 Run(() => { });
         }
 
+        /// <summary>A finger's tap: pressed, then released two frames later; every touch has an id of its own.</summary>
         public void Tap(int x, int y)
         {
-            Run(() => Android.Device.DeviceFeeder.Touch(TouchLocationState.Pressed, new Vector2(x, y), 1000));
+            int id = ++touchId;
+            Run(() => Android.Device.DeviceFeeder.Touch(TouchLocationState.Pressed, new Vector2(x, y), id));
             Frames(2);
-            Run(() => Android.Device.DeviceFeeder.Touch(TouchLocationState.Released, new Vector2(x, y), 1000));
+            Run(() => Android.Device.DeviceFeeder.Touch(TouchLocationState.Released, new Vector2(x, y), id));
             Frames(3);
         }
 
@@ -93,15 +96,16 @@ namespace Game.Tests
         {
             var from = new Vector2(x1, y1);
             var to = new Vector2(x2, y2);
-            Run(() => Android.Device.DeviceFeeder.Touch(TouchLocationState.Pressed, from, 1001));
+            int id = ++touchId;
+            Run(() => Android.Device.DeviceFeeder.Touch(TouchLocationState.Pressed, from, id));
             Frames(2);
             Run(() =>
             {
                 float distance = Vector2.Distance(from, to);
                 for (float d = 10; d < distance; d += 10)
-                    Android.Device.DeviceFeeder.Touch(TouchLocationState.Moved, Vector2.Lerp(from, to, d / distance), 1001);
-                Android.Device.DeviceFeeder.Touch(TouchLocationState.Moved, to, 1001);
-                Android.Device.DeviceFeeder.Touch(TouchLocationState.Released, to, 1001);
+                    Android.Device.DeviceFeeder.Touch(TouchLocationState.Moved, Vector2.Lerp(from, to, d / distance), id);
+                Android.Device.DeviceFeeder.Touch(TouchLocationState.Moved, to, id);
+                Android.Device.DeviceFeeder.Touch(TouchLocationState.Released, to, id);
             });
             Frames(3);
         }
