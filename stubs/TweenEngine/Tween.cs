@@ -143,7 +143,6 @@ namespace TweenEngine
     {
         readonly bool parallel;
         readonly List<BaseTween> children = new List<BaseTween>();
-        readonly List<float> offsets = new List<float>();
         Timeline parent;
         Timeline current;
 
