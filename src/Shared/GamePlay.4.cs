@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
@@ -52,7 +53,7 @@ namespace Shared
         private List<Help> _listOfHelp = new List<Help>();
         private List<TweenTexture2D> _listOfInitials = new List<TweenTexture2D>();
         internal bool isPathComplete, canDetectTouch;
-        private bool isTargetFound, isPreviousMouseClick, isCurrentMouseClick;
+        private bool isTargetFound, isPreviousMouseClick, isCurrentMouseClick, isWaitingForLift;
         private bool isRotatePiece, isMoving, islevelComplete, islevelFailed, isUpdatePath, islinearPath;
         private bool _DrawHelp, can_skip_level, isRotationTouchEnable;
         private bool isAlreadyVisitPortal, isAlreadyVisitVioletPortal, isAlreadyVisitGreenPortal;
@@ -229,7 +230,7 @@ namespace Shared
             LevelScoreRead();
             can_skip_level = actual_level == MainPage.LevelNumber[modeNumber];
             isGameSummaryPage = false;
-            isPathComplete = isTargetFound = isPreviousMouseClick = isCurrentMouseClick = false;
+            isPathComplete = isTargetFound = isPreviousMouseClick = isCurrentMouseClick = isWaitingForLift = false;
             isRotatePiece = isMoving = islevelComplete = islevelFailed = isUpdatePath = false;
             canDetectTouch = false;
             timer = summaryDelay = 0;
@@ -393,7 +394,7 @@ namespace Shared
         private void FindTarget()
         {
             isTargetFound = true;
-            canDetectTouch = isMoving;
+            canDetectTouch = false;
             _slidingTile = new TweenTexture2D(_texblocks, CellCentre(clickedGem._row, clickedGem._col), new Vector2(_blockScale, _blockScale), 0f, Color.White * (clickedGem._opacity / 100f), clickedGem._name);
             screenManager.UpdateBall(_slidingTile, CellCentre(replaceGem._row, replaceGem._col));
             AudioManager.PlayEffect("swap");
@@ -434,7 +435,7 @@ namespace Shared
             if (isPathComplete && !isMoving)
                 StartRolling();
             else
-                canDetectTouch = true;
+                isWaitingForLift = true;
         }
 
         private static void Swap<T>(T[,] matrix, int r1, int c1, int r2, int c2)
@@ -663,6 +664,13 @@ namespace Shared
                     _listOfHelp[0].Update();
                 if (modeString == "Moving")
                     StartMovingMode();
+            }
+
+            // One drag slides one tile: the board takes touches again once that finger has lifted.
+            if (isWaitingForLift && TouchPanel.GetState().All(touch => touch.State == TouchLocationState.Released))
+            {
+                isWaitingForLift = false;
+                canDetectTouch = true;
             }
 
             if (isLevelEditor)

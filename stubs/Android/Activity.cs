@@ -72,10 +72,10 @@ namespace Android.App
             uiQueue.Enqueue(action);
         }
 
-        /// <summary>Runs what was queued for the UI thread; the device feeder calls it each frame.</summary>
+        /// <summary>Runs what was queued for the UI thread before this frame; the device feeder calls it each frame.</summary>
         public static void RunUiQueue()
         {
-            while (uiQueue.TryDequeue(out Action a)) a();
+            for (int n = uiQueue.Count; n > 0 && uiQueue.TryDequeue(out Action a); n--) a();
         }
 
         public void StartActivity(Intent intent)

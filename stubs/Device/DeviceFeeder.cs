@@ -4,6 +4,7 @@
 // an SDL virtual game controller (back pressed for one frame per key press, as Android reports it).
 // It also runs what the activity queued for its UI thread, which is the game loop here.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
@@ -30,6 +31,7 @@ namespace Android.Device
         bool escapeWasDown, backPressed, mouseWasDown;
         Vector2 lastFed;
         int touchId;
+        readonly Queue<(TouchLocationState, Vector2)> pending = new Queue<(TouchLocationState, Vector2)>();
 
         DeviceFeeder(Game game) : base(game)
         {
@@ -97,32 +99,41 @@ namespace Android.Device
 
         void FeedMouse()
         {
-            MouseState mouse = Mouse.GetState();
-            Vector2 position = new Vector2(mouse.X, mouse.Y);
-            bool down = mouse.LeftButton == ButtonState.Pressed;
-            if (down && !mouseWasDown)
+            if (pending.Count == 0)
             {
-                touchId++;
-                Touch(TouchLocationState.Pressed, position, touchId);
-                lastFed = position;
-            }
-            else if (down && position != lastFed)
-            {
-                Touch(TouchLocationState.Moved, position, touchId);
-                lastFed = position;
-            }
-            else if (!down && mouseWasDown)
-            {
-                // A held button under Xvfb reports no motion until release, so the way from the
-                // last point fed to the release point is fed as moves, as a finger would report it.
-                float distance = Vector2.Distance(lastFed, position);
-                for (float d = StepPixels; d < distance; d += StepPixels)
-                    Touch(TouchLocationState.Moved, Vector2.Lerp(lastFed, position, d / distance), touchId);
-                if (distance > 0)
+                MouseState mouse = Mouse.GetState();
+                Vector2 position = new Vector2(mouse.X, mouse.Y);
+                bool down = mouse.LeftButton == ButtonState.Pressed;
+                if (down && !mouseWasDown)
+                {
+                    touchId++;
+                    Touch(TouchLocationState.Pressed, position, touchId);
+                    lastFed = position;
+                }
+                else if (down && position != lastFed)
+                {
                     Touch(TouchLocationState.Moved, position, touchId);
-                Touch(TouchLocationState.Released, position, touchId);
+                    lastFed = position;
+                }
+                else if (!down && mouseWasDown)
+                {
+                    // A held button under Xvfb reports no motion until release, so the way from the
+                    // last point fed to the release point is fed as moves, a step a frame as a finger
+                    // reports it, then the release.
+                    float distance = Vector2.Distance(lastFed, position);
+                    for (float d = StepPixels; d < distance; d += StepPixels)
+                        pending.Enqueue((TouchLocationState.Moved, Vector2.Lerp(lastFed, position, d / distance)));
+                    if (distance > 0)
+                        pending.Enqueue((TouchLocationState.Moved, position));
+                    pending.Enqueue((TouchLocationState.Released, position));
+                }
+                mouseWasDown = down;
             }
-            mouseWasDown = down;
+            if (pending.Count > 0)
+            {
+                var (state, point) = pending.Dequeue();
+                Touch(state, point, touchId);
+            }
         }
     }
 }

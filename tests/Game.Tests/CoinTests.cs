@@ -62,6 +62,13 @@ namespace Game.Tests
             game.Run(() => { MainPage.selected_ball = 0; MainPage.GetCScoreList(); });
             Assert.Equal(1, game.Get(() => MainPage.selected_ball));
             Assert.Equal(10, game.Get(() => MainPage.TotalCoins));
+
+            game.Drag(400, 400, 100, 400);
+            game.WaitForField<int>(ItemBuyScreen.Instance, "currentPage", page => page == 2);
+            game.Run(() => MainPage.TotalCoins = 50);
+            game.Tap(237, 225);
+            game.Tap(305, 505);
+            Assert.True(game.Get(() => MainPage._new_info_list.ContainsKey("ball_10")));
         }
 
         [Fact]

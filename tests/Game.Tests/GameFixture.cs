@@ -91,22 +91,21 @@ namespace Game.Tests
             Frames(3);
         }
 
-        /// <summary>A finger's drag: pressed, moved 10 px at a time, released.</summary>
-        public void Drag(int x1, int y1, int x2, int y2)
+        /// <summary>A finger's drag: pressed, moved a step a frame, released.</summary>
+        public void Drag(int x1, int y1, int x2, int y2, int step = 10)
         {
             var from = new Vector2(x1, y1);
             var to = new Vector2(x2, y2);
             int id = ++touchId;
             Run(() => Android.Device.DeviceFeeder.Touch(TouchLocationState.Pressed, from, id));
             Frames(2);
-            Run(() =>
+            float distance = Vector2.Distance(from, to);
+            for (float d = step; d < distance + step; d += step)
             {
-                float distance = Vector2.Distance(from, to);
-                for (float d = 10; d < distance; d += 10)
-                    Android.Device.DeviceFeeder.Touch(TouchLocationState.Moved, Vector2.Lerp(from, to, d / distance), id);
-                Android.Device.DeviceFeeder.Touch(TouchLocationState.Moved, to, id);
-                Android.Device.DeviceFeeder.Touch(TouchLocationState.Released, to, id);
-            });
+                Vector2 point = Vector2.Lerp(from, to, Math.Min(d / distance, 1));
+                Run(() => Android.Device.DeviceFeeder.Touch(TouchLocationState.Moved, point, id));
+            }
+            Run(() => Android.Device.DeviceFeeder.Touch(TouchLocationState.Released, to, id));
             Frames(3);
         }
 

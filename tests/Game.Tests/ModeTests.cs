@@ -16,10 +16,10 @@ namespace Game.Tests
             game.Run(() => ScreenManager._instance.setCurrentScreen(MainPage.Instance));
         }
 
-        private void Slide(int fromRow, int fromCol, int toRow, int toCol)
+        private void Slide(int fromRow, int fromCol, int toRow, int toCol, int step = 10)
         {
             Point from = GameFixture.Cell(fromRow, fromCol), to = GameFixture.Cell(toRow, toCol);
-            game.Drag(from.X, from.Y, to.X, to.Y);
+            game.Drag(from.X, from.Y, to.X, to.Y, step);
         }
 
         private void WaitForSummary(bool complete)
@@ -73,8 +73,9 @@ namespace Game.Tests
             game.Tap(312, 512);
             game.WaitUntil(() => ScreenManager.updateableGameScreen == GamePlay.Instance && GamePlay.Instance.canDetectTouch);
             game.WaitForField<int>(GamePlay.Instance, "_lastCol", col => col == 1);
-            Slide(1, 3, 0, 3);
+            Slide(1, 3, 0, 3, 5);
             WaitForSummary(true);
+            Assert.Equal(1, game.Get(() => GamePlay.Instance.moves));
         }
 
         [Fact]
