@@ -678,8 +678,8 @@ namespace Shared
             bool isbreak = false;
             // A tap on the bottom strip serialises the board. Cells are joined by ',' and rows by
             // '#', then '~' follows and each starred cell as "r,c#". A 2x2 board A,B/C,D with a
-            // star at row 1, column 0 gives "A,B#C,D~1,0#". The board is then reset to "None" with
-            // no stars.
+            // star at row 1, column 0 gives "A,B#C,D~1,0#", written as one line on the console. The
+            // board is then reset to "None" with no stars.
             if (screenManager.checkPoints(new Rectangle(0, 720, 480, 80)))
             {
                 string _matrixString = "";
@@ -714,6 +714,7 @@ namespace Shared
                         }
                     }
                 }
+                Console.WriteLine(_matrixString);
 
                 for (int r = 0; r < rows; r++)
                 {

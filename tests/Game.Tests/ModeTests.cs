@@ -133,23 +133,33 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void The_level_editor_paints_the_picked_palette_tile_and_the_save_strip_clears_the_board()
+        public void The_level_editor_paints_and_stars_cells_and_the_save_strip_writes_the_board_and_clears_it()
         {
             game.OpenLevel(0, 1);
             game.Run(() => GamePlay.isLevelEditor = true);
+            var console = new System.IO.StringWriter();
+            System.IO.TextWriter standardOutput = System.Console.Out;
             try
             {
                 game.Tap(90, 90);
-                Point cell = GameFixture.Cell(2, 1);
-                game.Tap(cell.X, cell.Y);
+                foreach (int col in new[] { 1, 2 })
+                {
+                    Point cell = GameFixture.Cell(2, col);
+                    game.Tap(cell.X, cell.Y);
+                }
                 Assert.Equal("FixedH", game.Get(() => GamePlay.virtualMatrix[2, 1]));
+                game.Tap(400, 220);
+                Point starred = GameFixture.Cell(3, 0);
+                game.Tap(starred.X, starred.Y);
+                game.Run(() => System.Console.SetOut(console));
                 game.Tap(240, 760);
                 Assert.Equal("None", game.Get(() => GamePlay.virtualMatrix[0, 0]));
             }
             finally
             {
-                game.Run(() => GamePlay.isLevelEditor = false);
+                game.Run(() => { System.Console.SetOut(standardOutput); GamePlay.isLevelEditor = false; });
             }
+            Assert.Contains("StartCR,FixedH,None,EndCR#None,None,MovableH,None#None,FixedH,FixedH,None#None,None,None,None~3,0#" + System.Environment.NewLine, console.ToString());
         }
     }
 }
