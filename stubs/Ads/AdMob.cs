@@ -28,10 +28,7 @@ namespace Android.Gms.Ads
 
 namespace Android.Gms.Ads.Reward
 {
-    public interface IRewardItem
-    {
-        int Amount { get; }
-    }
+    public interface IRewardItem { }
 
     public interface IRewardedVideoAdListener
     {
@@ -48,10 +45,7 @@ namespace Android.Gms.Ads.Reward
         void Show();
     }
 
-    class RewardItem : IRewardItem
-    {
-        public int Amount => 1;
-    }
+    class RewardItem : IRewardItem { }
 
     class RewardedVideoAd : IRewardedVideoAd
     {

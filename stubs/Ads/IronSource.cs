@@ -62,11 +62,7 @@ namespace Com.Ironsource.Mediationsdk
 
 namespace Com.Ironsource.Mediationsdk.Sdk
 {
-    public interface IRewardedVideoListener
-    {
-        void OnRewardedVideoAdRewarded(Placement placement);
-        void OnRewardedVideoAdClosed();
-    }
+    public interface IRewardedVideoListener { }
 
     public interface IOfferwallListener { }
 

@@ -26,8 +26,6 @@ namespace Android.App
         public AssetManager Assets { get; } = new AssetManager();
         public Context BaseContext => this;
         public Context ApplicationContext => this;
-        public View ContentView { get; private set; }
-        public List<View> AddedViews { get; } = new List<View>();
 
         public Activity() { Current = this; }
 
@@ -52,7 +50,6 @@ namespace Android.App
 
         public void SetContentView(View view)
         {
-            ContentView = view;
             Device.DeviceFeeder.Attach(this);
             lock (lifecycleAfterCreate)
             {
@@ -61,10 +58,7 @@ namespace Android.App
             }
         }
 
-        public void AddContentView(View view, ViewGroup.LayoutParams layoutParams)
-        {
-            AddedViews.Add(view);
-        }
+        public void AddContentView(View view, ViewGroup.LayoutParams layoutParams) { }
 
         /// <summary>Queues the action for the UI thread, which is the game loop here.</summary>
         public void RunOnUiThread(Action action)
@@ -142,8 +136,8 @@ namespace Android.Content
 
 namespace Android.Content.PM
 {
-    public enum LaunchMode { Multiple, SingleTop, SingleTask, SingleInstance }
-    public enum ScreenOrientation { Unspecified, Landscape, Portrait }
+    public enum LaunchMode { SingleInstance }
+    public enum ScreenOrientation { Portrait }
     [Flags] public enum ConfigChanges { Keyboard = 0x10, KeyboardHidden = 0x20, Orientation = 0x80, ScreenSize = 0x400 }
     [Flags] public enum PackageInfoFlags { MatchDefaultOnly = 0x10000 }
 

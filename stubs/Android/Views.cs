@@ -6,12 +6,12 @@ using System.Collections.Generic;
 namespace Android.Views
 {
     [Flags]
-    public enum SystemUiFlags { Visible = 0, LowProfile = 1, HideNavigation = 2, Fullscreen = 4, ImmersiveSticky = 4096 }
+    public enum SystemUiFlags { LowProfile = 1, HideNavigation = 2, Fullscreen = 4, ImmersiveSticky = 4096 }
     [Flags]
-    public enum StatusBarVisibility { Visible = 0 }
-    public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
+    public enum StatusBarVisibility { }
+    public enum ViewStates { Visible = 0, Invisible = 4 }
     [Flags]
-    public enum GravityFlags { Top = 48, Bottom = 80, Center = 17 }
+    public enum GravityFlags { Bottom = 80, Center = 17 }
 
     public class View
     {
@@ -27,8 +27,7 @@ namespace Android.Views
         public class LayoutParams
         {
             public const int MatchParent = -1;
-            public int Width, Height;
-            public LayoutParams(int width, int height) { Width = width; Height = height; }
+            public LayoutParams(int width, int height) { }
         }
     }
 
@@ -44,10 +43,9 @@ namespace Android.Widget
 
     public class LinearLayout : ViewGroup
     {
-        public GravityFlags HorizontalGravity, VerticalGravity;
         public LinearLayout(Android.Content.Context context) { }
-        public void SetHorizontalGravity(GravityFlags gravity) { HorizontalGravity = gravity; }
-        public void SetVerticalGravity(GravityFlags gravity) { VerticalGravity = gravity; }
+        public void SetHorizontalGravity(GravityFlags gravity) { }
+        public void SetVerticalGravity(GravityFlags gravity) { }
 
         /// <summary>Reports when a layout holding a view (the ad banner) is shown or hidden.</summary>
         public override ViewStates Visibility

@@ -100,7 +100,6 @@ namespace TweenEngine
         public Tween targetRelative(params float[] values) { given = values; relative = true; return this; }
         public Tween ease(TweenEquation easeEquation) { equation = easeEquation; return this; }
         public Tween Delay(float seconds) { delay += seconds; return this; }
-        public Tween repeat(int count, float delay) { repeatCount = count; repeatDelay = delay; yoyo = false; return this; }
         public Tween repeatYoyo(int count, float delay) { repeatCount = count; repeatDelay = delay; yoyo = true; return this; }
 
         public Tween start(TweenManager manager)

@@ -77,8 +77,17 @@ namespace Game.Tests
         public void Next_on_the_last_level_of_a_mode_returns_to_the_packs()
         {
             game.OpenLevel(1, 3);
-            game.Run(() => { GamePlay.actual_level++; GamePlay.Instance.ReInitialize(); });
-            Assert.Same(CastleScreen.Instance, game.Get(() => ScreenManager.updateableGameScreen));
+            for (int i = 0; i < 2; i++)
+            {
+                Point from = GameFixture.Cell(3, 2 * i), to = GameFixture.Cell(2, 2 * i);
+                game.Drag(from.X, from.Y, to.X, to.Y);
+                int done = i + 1;
+                game.WaitUntil(() => GamePlay.Instance.moves == done && (GamePlay.Instance.canDetectTouch || GamePlay.Instance.isPathComplete));
+            }
+            game.WaitUntil(() => ScreenManager.updateableGameScreen == GameSummary.Instance, 30);
+            game.WaitForField<bool>(GameSummary.Instance, "canDetectTouch", ready => ready);
+            game.Tap(355, 620);
+            game.WaitUntil(() => ScreenManager.updateableGameScreen == CastleScreen.Instance);
             Assert.Equal(3, game.Get(() => GamePlay.actual_level));
         }
 

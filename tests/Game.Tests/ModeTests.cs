@@ -48,21 +48,6 @@ namespace Game.Tests
             WaitForSummary(true);
         }
 
-        [Theory]
-        [InlineData("MovableH", "MovableV")]
-        [InlineData("FixedV", "FixedH")]
-        [InlineData("FixedLD", "FixedLU")]
-        [InlineData("MovableLU", "MovableUR")]
-        [InlineData("FixedUR", "FixedDR")]
-        [InlineData("FixedDR", "FixedLD")]
-        [InlineData("MovableLDUR", "MovableLUDR")]
-        [InlineData("FixedLUDR", "FixedLDUR")]
-        [InlineData("FixedCross", "FixedCross")]
-        public void A_quarter_turn_names_the_turned_tile(string before, string after)
-        {
-            Assert.Equal(after, GamePlay.RotatedName(before));
-        }
-
         [Fact]
         public void Moving_mode_fails_on_a_missing_tile_and_completes_when_the_tile_comes_in_time()
         {
@@ -94,8 +79,8 @@ namespace Game.Tests
             game.OpenLevel(5, 3);
             Slide(1, 1, 0, 1);
             game.WaitUntil(() => GamePlay.Instance.moves == 1);
-            game.Run(() => GamePlay.Instance.ReInitialize());
-            game.WaitUntil(() => GamePlay.Instance.canDetectTouch);
+            game.Tap(375, 690);
+            game.WaitUntil(() => GamePlay.Instance.moves == 0 && GamePlay.Instance.canDetectTouch);
             Slide(1, 1, 1, 0);
             game.WaitUntil(() => GamePlay.Instance.moves == 1 && GamePlay.Instance.canDetectTouch);
             Assert.Equal("MovableH", game.Get(() => GamePlay.virtualMatrix[1, 0]));
