@@ -96,8 +96,7 @@ namespace Game.Tests
             game.WaitUntil(() => ScreenManager._instance.IsInternetAvailable);
             game.Run(() => MainPage.settingArray[2] = 0);
             game.OpenLevel(0, 9);
-            Point from = GameFixture.Cell(1, 2), to = GameFixture.Cell(1, 1);
-            game.Drag(from.X, from.Y, to.X, to.Y);
+            game.Slide(1, 2, 1, 1);
             game.WaitUntil(() => ScreenManager.updateableGameScreen == GameSummary.Instance);
             game.WaitForField<bool>(GameSummary.Instance, "canDetectTouch", ready => ready);
             game.Tap(355, 620);

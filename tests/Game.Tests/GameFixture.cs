@@ -109,6 +109,13 @@ namespace Game.Tests
             Frames(3);
         }
 
+        /// <summary>A finger's slide of a tile from one board cell to another.</summary>
+        public void Slide(int fromRow, int fromCol, int toRow, int toCol, int step = 10)
+        {
+            Point from = Cell(fromRow, fromCol), to = Cell(toRow, toCol);
+            Drag(from.X, from.Y, to.X, to.Y, step);
+        }
+
         /// <summary>Opens a level of a mode, as the level page does, and waits until the board takes touches.</summary>
         public void OpenLevel(int mode, int level)
         {

@@ -62,8 +62,7 @@ namespace Game.Tests
         public void A_classic_level_solved_by_a_drag_ends_in_the_summary_and_opens_the_next_level()
         {
             game.OpenLevel(0, 1);
-            Point from = GameFixture.Cell(1, 2), to = GameFixture.Cell(0, 2);
-            game.Drag(from.X, from.Y, to.X, to.Y);
+            game.Slide(1, 2, 0, 2);
             game.WaitUntil(() => ScreenManager.updateableGameScreen == GameSummary.Instance);
             Assert.True(game.Get(() => GameSummary.isLevelComplete));
             Assert.Equal(3, game.Get(() => GamePlay.Instance.starCount));
@@ -79,8 +78,7 @@ namespace Game.Tests
             game.OpenLevel(1, 3);
             for (int i = 0; i < 2; i++)
             {
-                Point from = GameFixture.Cell(3, 2 * i), to = GameFixture.Cell(2, 2 * i);
-                game.Drag(from.X, from.Y, to.X, to.Y);
+                game.Slide(3, 2 * i, 2, 2 * i);
                 int done = i + 1;
                 game.WaitUntil(() => GamePlay.Instance.moves == done && (GamePlay.Instance.canDetectTouch || GamePlay.Instance.isPathComplete));
             }
@@ -95,8 +93,7 @@ namespace Game.Tests
         public void Undo_puts_the_slid_tile_back()
         {
             game.OpenLevel(0, 2);
-            Point from = GameFixture.Cell(1, 0), to = GameFixture.Cell(1, 1);
-            game.Drag(from.X, from.Y, to.X, to.Y);
+            game.Slide(1, 0, 1, 1);
             game.WaitUntil(() => GamePlay.Instance.moves == 1 && GamePlay.Instance.canDetectTouch);
             Assert.Equal("None", game.Get(() => GamePlay.virtualMatrix[1, 0]));
             game.Tap(445, 690);
@@ -112,8 +109,7 @@ namespace Game.Tests
             int[][] slides = { new[] { 1, 0, 1, 1 }, new[] { 1, 1, 1, 0 }, new[] { 1, 0, 1, 1 }, new[] { 1, 1, 0, 1 } };
             for (int i = 0; i < slides.Length; i++)
             {
-                Point from = GameFixture.Cell(slides[i][0], slides[i][1]), to = GameFixture.Cell(slides[i][2], slides[i][3]);
-                game.Drag(from.X, from.Y, to.X, to.Y);
+                game.Slide(slides[i][0], slides[i][1], slides[i][2], slides[i][3]);
                 int done = i + 1;
                 game.WaitUntil(() => GamePlay.Instance.moves == done && (GamePlay.Instance.canDetectTouch || GamePlay.Instance.isPathComplete));
             }

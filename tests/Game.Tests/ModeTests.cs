@@ -16,12 +16,6 @@ namespace Game.Tests
             game.Run(() => ScreenManager._instance.setCurrentScreen(MainPage.Instance));
         }
 
-        private void Slide(int fromRow, int fromCol, int toRow, int toCol, int step = 10)
-        {
-            Point from = GameFixture.Cell(fromRow, fromCol), to = GameFixture.Cell(toRow, toCol);
-            game.Drag(from.X, from.Y, to.X, to.Y, step);
-        }
-
         private void WaitForSummary(bool complete)
         {
             game.WaitUntil(() => ScreenManager.updateableGameScreen == GameSummary.Instance, 30);
@@ -32,7 +26,7 @@ namespace Game.Tests
         public void Star_mode_counts_the_stars_the_ball_rolls_over()
         {
             game.OpenLevel(1, 1);
-            Slide(1, 2, 0, 2);
+            game.Slide(1, 2, 0, 2);
             WaitForSummary(true);
             Assert.Equal(2, game.Get(() => GamePlay.Instance.starCount));
         }
@@ -58,7 +52,7 @@ namespace Game.Tests
             game.Tap(312, 512);
             game.WaitUntil(() => ScreenManager.updateableGameScreen == GamePlay.Instance && GamePlay.Instance.canDetectTouch);
             game.WaitForField<int>(GamePlay.Instance, "_lastCol", col => col == 1);
-            Slide(1, 3, 0, 3, 5);
+            game.Slide(1, 3, 0, 3, 5);
             WaitForSummary(true);
             Assert.Equal(1, game.Get(() => GamePlay.Instance.moves));
         }
@@ -67,7 +61,7 @@ namespace Game.Tests
         public void Portal_mode_jumps_the_path_to_the_paired_portal()
         {
             game.OpenLevel(4, 1);
-            Slide(1, 1, 2, 1);
+            game.Slide(1, 1, 2, 1);
             game.WaitUntil(() => GamePlay.Instance.isPathComplete);
             Assert.Equal(new Point(2, 0), game.Get(() => new Point(GamePlay.Instance._listOfBlocks[2].row, GamePlay.Instance._listOfBlocks[2].col)));
             WaitForSummary(true);
@@ -77,18 +71,18 @@ namespace Game.Tests
         public void Combine_mode_takes_the_top_tile_of_a_plate_and_undo_puts_it_back()
         {
             game.OpenLevel(5, 3);
-            Slide(1, 1, 0, 1);
+            game.Slide(1, 1, 0, 1);
             game.WaitUntil(() => GamePlay.Instance.moves == 1);
             game.Tap(375, 690);
             game.WaitUntil(() => GamePlay.Instance.moves == 0 && GamePlay.Instance.canDetectTouch);
-            Slide(1, 1, 1, 0);
+            game.Slide(1, 1, 1, 0);
             game.WaitUntil(() => GamePlay.Instance.moves == 1 && GamePlay.Instance.canDetectTouch);
             Assert.Equal("MovableH", game.Get(() => GamePlay.virtualMatrix[1, 0]));
             Assert.Equal(1, game.Get(() => GamePlay.Instance._listOfPlates[0].overLapped_count()));
             game.Tap(445, 690);
             Assert.Equal("None", game.Get(() => GamePlay.virtualMatrix[1, 0]));
             Assert.Equal(2, game.Get(() => GamePlay.Instance._listOfPlates[0].overLapped_count()));
-            Slide(1, 1, 0, 1);
+            game.Slide(1, 1, 0, 1);
             WaitForSummary(true);
         }
 
