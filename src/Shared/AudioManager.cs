@@ -17,7 +17,7 @@ namespace Shared
         //the audio engine
         public static Dictionary<string, SoundEffectInstance> soundBank = new Dictionary<string, SoundEffectInstance>();
         public static Dictionary<string, Song> musicBank = new Dictionary<string, Song>();
-        static AudioManager audioManager = null;
+        static AudioManager audioManager = new AudioManager();
 
         #endregion
 

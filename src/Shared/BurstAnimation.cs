@@ -75,8 +75,8 @@ namespace Shared
             // some are invisible.
             float _scale = scale * GamePlay.ran.Next(20);
 
-            // Lifetime is 10 to 49 updates, since the upper bound is excluded.
-            int ttl = MainPage.ran.Next(10, 50);
+            // Lifetime is 10 to maxTTL - 1 updates, since the upper bound is excluded.
+            int ttl = MainPage.ran.Next(10, maxTTL);
 
             return new Particle(GamePlay.Instance._assets[texture_index], position, velocity, angle, angularVelocity, color, _scale, ttl);
         }

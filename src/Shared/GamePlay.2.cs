@@ -496,9 +496,10 @@ namespace Shared
             AlertDialog.Builder alert = new AlertDialog.Builder(Activity1._instance);
             alert.SetTitle("Skip Level?           Available Coins :" + MainPage.TotalCoins);
             alert.SetMessage("Please confirm to skip this level for 50 coins.");
+            // Yes runs on the UI thread, so the skip itself is left to the game loop's Update.
             alert.SetPositiveButton("Yes", (senderAlert, args) =>
             {
-                ConfirmSkip();
+                isSkipConfirmed = true;
             });
             // Back or outside taps cannot dismiss the dialog, so only Yes or No closes it. Both
             // paths restore full screen, ConfirmSkip through its own call.

@@ -54,6 +54,7 @@ namespace Shared
         private List<TweenTexture2D> _listOfInitials = new List<TweenTexture2D>();
         internal bool isPathComplete, canDetectTouch;
         private bool isTargetFound, isPreviousMouseClick, isCurrentMouseClick, isWaitingForLift;
+        private volatile bool isSkipConfirmed;
         private bool isRotatePiece, isMoving, islevelComplete, islevelFailed, isUpdatePath, islinearPath;
         private bool _DrawHelp, can_skip_level, isRotationTouchEnable;
         private bool isAlreadyVisitPortal, isAlreadyVisitVioletPortal, isAlreadyVisitGreenPortal;
@@ -671,6 +672,12 @@ namespace Shared
             {
                 isWaitingForLift = false;
                 canDetectTouch = true;
+            }
+
+            if (isSkipConfirmed)
+            {
+                isSkipConfirmed = false;
+                ConfirmSkip();
             }
 
             if (isLevelEditor)

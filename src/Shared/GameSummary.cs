@@ -226,9 +226,9 @@ namespace Shared
             }
             else
             {
-                // Otherwise the bar is fixed at (total_levels mod 60) - 1 steps with no animation;
+                // Otherwise the bar is fixed at (total_levels - 1) mod 60 steps with no animation;
                 // 130 levels gives 9 steps, 15.00%.
-                total_levels %= 60;
+                total_levels = (total_levels - 1) % 60 + 1;
                 percentage = (1.66666666f) * (total_levels - 1);
                 Max_percentage = percentage;
             }

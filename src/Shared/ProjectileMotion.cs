@@ -73,13 +73,13 @@ namespace Shared
         /// </summary>
         public int getX(double time)
         {
-            return Convert.ToInt16(vel * Math.Cos(angle) * time);
+            return Convert.ToInt16(vel * Math.Cos(theta1) * time);
         }
 
         public int getY(double time)
         {
             // y = (P*sin(a)- (g*(t^2)/2))
-            return Convert.ToInt16(vel * Math.Sin(angle) * time) - Convert.ToInt16(g * Math.Pow(time, 2.0) / 2);
+            return Convert.ToInt16(vel * Math.Sin(theta1) * time) - Convert.ToInt16(g * Math.Pow(time, 2.0) / 2);
         }
 
         public void Draw(SpriteBatch spriteBatch)

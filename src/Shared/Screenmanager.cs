@@ -285,7 +285,7 @@ namespace Shared
             int mipCount = reader.ReadInt32();
 
             int levels = mipCount;
-            var tex = new Texture2D(graphicsDevice, width, height, false, SurfaceFormat.Color);
+            var tex = new Texture2D(graphicsDevice, width, height, mipCount > 1, SurfaceFormat.Color);
             for (int i = 0; i < mipCount; i++)
             {
                 int dataSize = reader.ReadInt32();
@@ -484,7 +484,7 @@ namespace Shared
             else
             {
                 _tweenObject.setScale(2f, 2f);
-                _tweenObject.setRotation(360);
+                _tweenObject.setRotation(MathHelper.ToRadians(360));
                 Timeline.createParallel()
           .beginParallel()
             .push(Tween.to(_tweenObject, 3, 0.25f)
@@ -837,8 +837,8 @@ namespace Shared
                 updateableGameScreen.Button_Width = updateableGameScreen.Button_Width + Convert.ToInt32((Button_BorderPercentage / 100f) * updateableGameScreen.Button_Width);
                 if (updateableGameScreen.Button_Width < len)
                 {
-                    float temp1 = len / updateableGameScreen.wordsList[maxIndex].Length;//textSize of 1 character
-                    float temp2 = buttonWidth / updateableGameScreen.wordsList[maxIndex].Length;//textWidth of 1 character
+                    float temp1 = (float)len / updateableGameScreen.wordsList[maxIndex].Length;//textSize of 1 character
+                    float temp2 = (float)buttonWidth / updateableGameScreen.wordsList[maxIndex].Length;//textWidth of 1 character
                     scaling = ((updateableGameScreen.Text_Scaling / temp1) * temp2);
                     if (scaling > TextScaling_Limit)
                         updateableGameScreen.Text_Scaling = scaling;
@@ -876,7 +876,9 @@ namespace Shared
             for (int j = 0; j < workingList.Count; j++)
             {
                 endIndex = workingList[j].Length - 1;
-                if (endIndex < 0)
+                potition_help = 0;
+                // An empty line, or one of spaces only, is added as it is.
+                if (workingList[j].Trim(' ', (char)(160)).Length == 0)
                 {
                     updateableGameScreen.wordsList.Add(workingList[j]);
                     continue;
@@ -894,10 +896,6 @@ namespace Shared
                 if (potition_help == 0)
                 {
                     potition_help++;
-                }
-                if (endIndex == workingList[j].Length - 1)
-                {
-                    endIndex--;
                 }
                 textToAdd = workingList[j].Substring(potition_help - 1, endIndex + 1 - (potition_help - 1));
                 startIndex = 0;

@@ -108,7 +108,8 @@ namespace Shared
                 }
             }
             // The heavy loading runs off the game thread so the splash keeps drawing; _sprites is
-            // filled from that thread while frames are still being drawn.
+            // filled from that thread while frames are still being drawn, and a later showing
+            // replaces the frames it loaded before.
             LoadAssetOnBackgroundThread();
             base.LoadContent();
         }
@@ -153,7 +154,7 @@ namespace Shared
                 // "textureRotated" instead of "frame" and "rotated".
                 bool _rotated = (bool)values["textureRotated"];
 
-                GamePlay.Instance._sprites.Add(key, new SpriteFrame(texture, _rotated, false));
+                GamePlay.Instance._sprites[key] = new SpriteFrame(texture, _rotated, false);
             }
         }
 
@@ -182,7 +183,7 @@ namespace Shared
                     string _slug_name = (string)values["frame"];
                     bool _rotated = (bool)values["rotated"];
 
-                    GamePlay.Instance._sprites.Add(key, new SpriteFrame(_slug_name, _rotated, false));
+                    GamePlay.Instance._sprites[key] = new SpriteFrame(_slug_name, _rotated, false);
                 }
             }
         }

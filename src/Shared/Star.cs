@@ -86,7 +86,7 @@ namespace Shared
                     if (delay == maxDelay)
                     {
                         _star.setScale(1f, 1f);
-                        _star.setRotation(360);
+                        _star.setRotation(MathHelper.ToRadians(360));
 
 
                         Timeline.createParallel().beginParallel().

@@ -88,6 +88,11 @@ namespace Game.Tests
             game.WaitUntil(() => MainPage.is_mode_unlock.All(unlocked => unlocked));
             Assert.Equal(1, game.Get(() => MainPage.settingArray[2]));
             Assert.Contains(game.Get(() => AlertDialog.Shown.ToList()), d => d.Title == "Review Reward");
+
+            // Once rated, a later launch shows no prompt.
+            game.WaitUntil(() => ScreenManager.updateableGameScreen != RatePopUp.Instance);
+            game.Run(() => FeedbackHelper.Default.Initialise(ScreenManager._instance));
+            Assert.NotSame(RatePopUp.Instance, game.Get(() => ScreenManager.updateableGameScreen));
         }
     
         [Fact]

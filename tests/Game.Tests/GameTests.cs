@@ -25,6 +25,37 @@ namespace Game.Tests
             Assert.Same(MainPage.Instance, game.Get(() => ScreenManager.updateableGameScreen));
             Assert.True(game.Get(() => GamePlay.Instance._sprites.ContainsKey("FixedLUDR") && GamePlay.Instance._sprites.ContainsKey("ball_0") && GamePlay.Instance._assets[22] != null));
             Assert.Equal("Classic", game.Get(() => MainPage.Instance.wordsList[0]));
+            Assert.NotNull(game.Get(() => AudioManager.Instance["click"]));
+
+            // Shown again, the splash loads its sheets once more and moves on to the main page.
+            game.Run(() =>
+            {
+                SplashScreen.Instance.LoadContent();
+                ScreenManager._instance.setCurrentScreen(SplashScreen.Instance);
+            });
+            game.WaitUntil(() => ScreenManager.updateableGameScreen == MainPage.Instance);
+            Assert.True(game.Get(() => GamePlay.Instance._sprites.ContainsKey("FixedLUDR")));
+        }
+
+        [Fact]
+        public void A_wrapped_passage_keeps_every_line_whole_and_its_blank_lines()
+        {
+            var lines = game.Get(() =>
+            {
+                var words = ScreenManager.updateableGameScreen.wordsList;
+                var saved = new System.Collections.Generic.List<string>(words);
+                words.Clear();
+                words.Add("ab cd\n  ef\nghij\n   ");
+                var help = new System.Collections.Generic.List<int>();
+                ScreenManager.AutoAdjustmentOfText(0, 480, 1f, ref help);
+                var wrapped = words.ToArray();
+                words.Clear();
+                words.AddRange(saved);
+                return wrapped;
+            });
+            Assert.Equal(4, lines.Length);
+            Assert.Equal("ab cd", lines[0]);
+            Assert.Equal("ghij", lines[2]);
         }
 
         [Fact]

@@ -69,6 +69,7 @@ namespace Shared.Helpers
 
                 // settingArray[3] holds the launch count and settingArray[2] the reviewed flag,
                 // where 0 means not yet reviewed.
+                _state = FeedbackState.Inactive;
                 _launchCount = MainPage.settingArray[3];
                 if (MainPage.settingArray[2] == 0)
                 {
@@ -84,8 +85,8 @@ namespace Shared.Helpers
                 {
                     _launchCount++;
 
-                    // The prompt fires only on an exact match; on any other launch _state keeps
-                    // its previous value, which starts as Inactive.
+                    // The prompt fires only on an exact match; on any other launch _state stays
+                    // Inactive.
                     if (_launchCount == FIRST_COUNT)
                     {
                         _state = FeedbackState.FirstReview;
