@@ -73,20 +73,20 @@ namespace Shared
 
         public void CreateBannerAd()
         {
-            // Step 2 - Create Banner
+            // Create Banner
             mIronSourceBannerLayout = IronSource.CreateBanner(activity, ISBannerSize.Banner);
 
-            // Step 3 - Create frame layout for banner
+            // Create frame layout for banner
             layoutBanner = new LinearLayout(activity);
             layoutBanner.SetHorizontalGravity(GravityFlags.Center);
             layoutBanner.SetVerticalGravity(GravityFlags.Bottom);
 
-            // Step 4 - Add Banner to your view
+            // Add Banner to your view
             layoutBanner.AddView(mIronSourceBannerLayout);
             LinearLayout.LayoutParams layoutParams = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
             activity.AddContentView(layoutBanner, layoutParams);
 
-            // Step 6 - Set Banner Listener (implement IBannerListener interface) and load Banner
+            // Set Banner Listener (implement IBannerListener interface) and load Banner
             mIronSourceBannerLayout.BannerListener = activity;
             IronSource.LoadBanner(mIronSourceBannerLayout);
 

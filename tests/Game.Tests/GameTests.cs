@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The jobs, driven through the running game as a player drives it.</summary>
+    /// <summary>The game, driven through its running window as a player drives it.</summary>
     [Collection("game")]
     public class GameTests
     {
