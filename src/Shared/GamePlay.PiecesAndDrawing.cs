@@ -833,7 +833,7 @@ namespace Shared
                 // The piece comes from the atlas: source rectangle, base angle and origin from
                 // _sprites, plus the piece's own rotation. The overlay adds currentRotation, in
                 // degrees, to that rotation and is drawn at 0.65 of _blockScale.
-                spriteBatch.Draw(_rotatePiece._image, _rotatePiece.getPosition(), new Rectangle?(_sprites[imgName]._source), _rotatePiece.getColor(), _sprites[imgName].angle + _rotatePiece.getRotation(), _sprites[imgName].center, _rotatePiece.getScale(), SpriteEffects.None, 0f);
+                spriteBatch.Draw(_rotatePiece._image, _rotatePiece.getPosition(), _sprites[imgName]._source, _rotatePiece.getColor(), _sprites[imgName].angle + _rotatePiece.getRotation(), _sprites[imgName].center, _rotatePiece.getScale(), SpriteEffects.None, 0f);
                 spriteBatch.Draw(_assets[4], _rotatePiece.getPosition(), null, Color.White, MathHelper.ToRadians(currentRotation) + _rotatePiece.getRotation(), new Vector2(_assets[4].Width / 2, _assets[4].Height / 2), _blockScale * 0.65f, SpriteEffects.None, 0);
             }
             // Only the first help entry is drawn.
@@ -866,7 +866,7 @@ namespace Shared
             int len = (int)(60 * _scale);
             for (int i = 0; i < str1.Length; i++)
             {
-                spriteBatch.Draw(_assets[0], _position + new Vector2(i * len - 30, -32), new Rectangle?(new Rectangle(Convert.ToInt32(str1.Substring(i, 1)) * 60, 0, 60, 64)), Color.White, 0, new Vector2(30, 32), _scale, SpriteEffects.None, 0f);
+                spriteBatch.Draw(_assets[0], _position + new Vector2(i * len - 30, -32), new Rectangle(Convert.ToInt32(str1.Substring(i, 1)) * 60, 0, 60, 64), Color.White, 0, new Vector2(30, 32), _scale, SpriteEffects.None, 0f);
             }
         }
         #endregion

@@ -307,12 +307,12 @@ namespace Shared
                 // The failure panel has two buttons 145 apart at y 475; these coordinates must
                 // stay the same as the tap test in Update.
                 spriteBatch.Draw(MainPage.Instance._images, new Rectangle((int)(130 + (i * 145) + _tween.Location.X),
-                    475,75,75), new Rectangle?(GamePlay.Instance._sprites[buttonname[i]]._source), Color.White);
+                    475,75,75), GamePlay.Instance._sprites[buttonname[i]]._source, Color.White);
                 // A pressed button gets a half-black copy drawn over it until the page jump.
                 if (i == buttonClicked)
                 {
                     spriteBatch.Draw(MainPage.Instance._images, new Rectangle((int)(130 + (i * 145) + _tween.Location.X),
-                        475, 75, 75), new Rectangle?(GamePlay.Instance._sprites[buttonname[i]]._source), Color.Black * 0.5f);
+                        475, 75, 75), GamePlay.Instance._sprites[buttonname[i]]._source, Color.Black * 0.5f);
                 }
             }
         }
@@ -327,11 +327,11 @@ namespace Shared
                 // The success panel has three buttons 114 apart at y 585; these must match the hit
                 // test in Update.
                 spriteBatch.Draw(MainPage.Instance._images, new Rectangle((int)(90 + (i * 114) + _tween.Location.X),
-                    585, 75, 75), new Rectangle?(GamePlay.Instance._sprites[buttonname[i]]._source), Color.White);
+                    585, 75, 75), GamePlay.Instance._sprites[buttonname[i]]._source, Color.White);
                 if (i == buttonClicked)
                 {
                     spriteBatch.Draw(MainPage.Instance._images, new Rectangle((int)(90 + (i * 114) + _tween.Location.X),
-                        585, 75, 75), new Rectangle?(GamePlay.Instance._sprites[buttonname[i]]._source), Color.Black * 0.5f);
+                        585, 75, 75), GamePlay.Instance._sprites[buttonname[i]]._source, Color.Black * 0.5f);
                 }
             }
 

@@ -114,7 +114,7 @@ namespace Shared
                                     _tween.Equation = TweenEquations.easeOutBack;
                                     // The target sign matches the flick: -Device_Width slides
                                     // content left to the next page, +Device_Width slides it back.
-                                    screenManager.UpdateTween(_tween, 0, .5f, (float)-Device_Width);
+                                    screenManager.UpdateTween(_tween, 0, .5f, -Device_Width);
                                     isTweenUpdate = true;
                                 }
                             }
@@ -125,14 +125,14 @@ namespace Shared
                                 {
 
                                     _tween.Equation = TweenEquations.easeOutBack;
-                                    screenManager.UpdateTween(_tween, 0, .5f, (float)Device_Width);
+                                    screenManager.UpdateTween(_tween, 0, .5f, Device_Width);
                                     isTweenUpdate = true;
 
                                 }
                                 else if (gesture.Delta.X < 0)
                                 {
                                     _tween.Equation = TweenEquations.easeOutBack;
-                                    screenManager.UpdateTween(_tween, 0, .5f, (float)-Device_Width);
+                                    screenManager.UpdateTween(_tween, 0, .5f, -Device_Width);
                                     isTweenUpdate = true;
                                 }
                             }
@@ -141,7 +141,7 @@ namespace Shared
                                 if (gesture.Delta.X > 0)
                                 {
                                     _tween.Equation = TweenEquations.easeOutBack;
-                                    screenManager.UpdateTween(_tween, 0, .5f, (float)Device_Width);
+                                    screenManager.UpdateTween(_tween, 0, .5f, Device_Width);
                                     isTweenUpdate = true;
 
                                 }
@@ -340,7 +340,7 @@ namespace Shared
             spriteBatch.Draw(GamePlay.Instance._assets[8], new Vector2(384, 785), null, Color.White, 0, new Vector2(GamePlay.Instance._assets[17].Width / 2, GamePlay.Instance._assets[17].Height / 2), 0.65f, SpriteEffects.None, 0);
             spriteBatch.DrawString(GameScreen.gameFont, MainPage.TotalCoins + "", new Vector2(372, 744), GamePlay.Instance._fontColor, 0, new Vector2(0,0), 0.3f, SpriteEffects.None, 0);
 
-            spriteBatch.Draw(MainPage.Instance._images, new Rectangle(15, 723, 70, 70), new Rectangle?(GamePlay.Instance._sprites["game_btn_back"]._source), Color.White);
+            spriteBatch.Draw(MainPage.Instance._images, new Rectangle(15, 723, 70, 70), GamePlay.Instance._sprites["game_btn_back"]._source, Color.White);
 
             // One indicator per page, spaced 38 px apart. The current page gets a second texture
             // drawn over its dot.
@@ -372,7 +372,7 @@ namespace Shared
             spriteBatch.Draw(GamePlay.Instance._assets[19], new Vector2(Device_Width / 2, Device_Height / 2 + 10),null, Color.White, MathHelper.ToRadians(rotation),new Vector2(GamePlay.Instance._assets[19].Width / 2, GamePlay.Instance._assets[19].Height / 2), 0.7f, SpriteEffects.None, 0f);
             // Shows the ball being purchased over the spinning highlight, both centred 10 px below
             // the screen middle.
-            spriteBatch.Draw(GamePlay.Instance._assets[5], new Vector2(Device_Width / 2, Device_Height / 2 + 10), new Rectangle?(GamePlay.Instance._sprites["ball_" + ball_to_purchase]._source), Color.White,GamePlay.Instance._sprites["ball_" + ball_to_purchase].angle, GamePlay.Instance._sprites["ball_" + ball_to_purchase].center, 0.85f, SpriteEffects.None, 0);
+            spriteBatch.Draw(GamePlay.Instance._assets[5], new Vector2(Device_Width / 2, Device_Height / 2 + 10), GamePlay.Instance._sprites["ball_" + ball_to_purchase]._source, Color.White,GamePlay.Instance._sprites["ball_" + ball_to_purchase].angle, GamePlay.Instance._sprites["ball_" + ball_to_purchase].center, 0.85f, SpriteEffects.None, 0);
             for (int i = 0; i < 2; i++)
             {
                 spriteBatch.Draw(GamePlay.Instance._assets[23+i], new Rectangle(130 + i * 140, 470, 85, 85), Color.White);
@@ -428,7 +428,7 @@ namespace Shared
                                 spriteBatch.Draw(GamePlay.Instance._assets[8], levelButtonPosition + new Vector2(40, 145), null, Color.White, 0, new Vector2(GamePlay.Instance._assets[8].Width / 2, GamePlay.Instance._assets[8].Height / 2), 0.625f, SpriteEffects.None, 0);
                                 spriteBatch.DrawString(GameScreen.gameFont, price_per_ball[l] + "", levelButtonPosition + new Vector2(65, 129), Color.White, 0, new Vector2(0,0), 0.4f, SpriteEffects.None, 0);
                             }
-                            spriteBatch.Draw(GamePlay.Instance._assets[5], levelButtonPosition + new Vector2(button_width / 2, 67), new Rectangle?(GamePlay.Instance._sprites["ball_" + l]._source), Color.White, GamePlay.Instance._sprites["ball_" + l].angle, GamePlay.Instance._sprites["ball_" + l].center, 0.55f, SpriteEffects.None, 0);
+                            spriteBatch.Draw(GamePlay.Instance._assets[5], levelButtonPosition + new Vector2(button_width / 2, 67), GamePlay.Instance._sprites["ball_" + l]._source, Color.White, GamePlay.Instance._sprites["ball_" + l].angle, GamePlay.Instance._sprites["ball_" + l].center, 0.55f, SpriteEffects.None, 0);
                              l++; 
                         }
                                                             

@@ -91,7 +91,7 @@ namespace Shared
             {
                 // The rotation marker uses the stored angle in degrees, turned to radians, and
                 // spins with the tile.
-                spriteBatch.Draw(GamePlay.Instance._assets[4], new Vector2(position.X, position.Y), null, Color.White, MathHelper.ToRadians(_rotateAngle) + rotation, new Vector2((int)GamePlay.Instance._assets[4].Width / 2, (int)GamePlay.Instance._assets[4].Height / 2),
+                spriteBatch.Draw(GamePlay.Instance._assets[4], new Vector2(position.X, position.Y), null, Color.White, MathHelper.ToRadians(_rotateAngle) + rotation, new Vector2(GamePlay.Instance._assets[4].Width / 2, GamePlay.Instance._assets[4].Height / 2),
                                                         GamePlay.Instance._blockScale * 0.65f, SpriteEffects.None, 0f);
             }
 

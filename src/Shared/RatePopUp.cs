@@ -103,7 +103,7 @@ namespace Shared
             spriteBatch.Draw(GamePlay.Instance._assets[22],
                             new Vector2(Device_Width / 2, Device_Height / 2-offset) + _tween.Location, null, Color.White,
                             0,
-                            new Vector2((int)GamePlay.Instance._assets[22].Width / 2, (int)GamePlay.Instance._assets[22].Height / 2),
+                            new Vector2(GamePlay.Instance._assets[22].Width / 2, GamePlay.Instance._assets[22].Height / 2),
                             1.25f, SpriteEffects.None, 0f);
 
 

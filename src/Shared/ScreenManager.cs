@@ -289,11 +289,11 @@ namespace Shared
             for (int i = 0; i < mipCount; i++)
             {
                 int dataSize = reader.ReadInt32();
-                byte[] data = reader.ReadBytes((int)dataSize);
+                byte[] data = reader.ReadBytes(dataSize);
 
                 if (i < levels)
                 {
-                    tex.SetData<byte>(i, null, data, 0, (int)data.Length);
+                    tex.SetData<byte>(i, null, data, 0, data.Length);
                 }
             }
 
@@ -739,7 +739,7 @@ namespace Shared
             }
             foreach (var descendant in languageManagerDocument.Descendants("GamePage"))
             {
-                Game_Name = Convert.ToString(descendant.Attribute("AppName").Value);
+                Game_Name = descendant.Attribute("AppName").Value;
             } 
         }
 
@@ -766,16 +766,16 @@ namespace Shared
             }
             foreach (var descendant in languageManagerDocument.Descendants("GamePage"))
             {
-                Game_Name = Convert.ToString(descendant.Attribute("AppName").Value);
+                Game_Name = descendant.Attribute("AppName").Value;
             }
         }
 
         public void readXml()
         {
-            foreach (var descendant1 in languageManagerDocument.Descendants(Convert.ToString(updateableGameScreen.GetType().Name)))
+            foreach (var descendant1 in languageManagerDocument.Descendants(updateableGameScreen.GetType().Name))
             {
                 updateableGameScreen.wordsList.Clear();
-                updateableGameScreen.wordsList = Convert.ToString(descendant1.Attribute("Texts").Value).Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                updateableGameScreen.wordsList = descendant1.Attribute("Texts").Value.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
                 updateableGameScreen.wordsList.Capacity = updateableGameScreen.wordsList.Count;
                 foreach (var descendant in launguageDocument.Descendants("vimapTag"))
@@ -783,7 +783,7 @@ namespace Shared
 
                     for (int i = 0; i < updateableGameScreen.wordsList.Count; i++)
                     {
-                        updateableGameScreen.wordsList[i] = Convert.ToString(descendant.Attribute(updateableGameScreen.wordsList[i]).Value);
+                        updateableGameScreen.wordsList[i] = descendant.Attribute(updateableGameScreen.wordsList[i]).Value;
                         if (updateableGameScreen.wordsList[i].Contains("AppName"))
                         {
                             updateableGameScreen.wordsList[i] = updateableGameScreen.wordsList[i].Replace("AppName", Game_Name);
@@ -797,7 +797,7 @@ namespace Shared
             foreach (var descendant1 in languageManagerDocument.Descendants(ClassName))
             {
                 wordsList.Clear();
-                wordsList = Convert.ToString(descendant1.Attribute("Texts").Value).Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                wordsList = descendant1.Attribute("Texts").Value.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
                 wordsList.Capacity = wordsList.Count;
                 foreach (var descendant in launguageDocument.Descendants("vimapTag"))
@@ -805,7 +805,7 @@ namespace Shared
 
                     for (int i = 0; i < wordsList.Count; i++)
                     {
-                        wordsList[i] = Convert.ToString(descendant.Attribute(wordsList[i]).Value);
+                        wordsList[i] = descendant.Attribute(wordsList[i]).Value;
                         if (wordsList[i].Contains("AppName"))
                         {
                             wordsList[i] = wordsList[i].Replace("AppName", Game_Name);
