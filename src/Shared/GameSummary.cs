@@ -163,7 +163,6 @@ namespace Shared
         {
             int total_levels = 0;
 
-            int actual__level = GamePlay.actual_level;
             string mode = GamePlay.Instance.modeString;
 
             // An unknown mode leaves total_levels at 0, so total_packs becomes 1 in the loop
@@ -205,12 +204,12 @@ namespace Shared
             is_pack_completed = false;
             // A level inside any pack before the last one marks the pack as complete and skips the
             // percentage; with 130 levels and 3 packs, levels up to 120 return here.
-            if (actual__level <= (total_packs - 1) * 60)
+            if (GamePlay.actual_level <= (total_packs - 1) * 60)
             { is_pack_completed = true; return; }
 
             // On the last reached level a first-time completion animates from rate-1 to rate
             // steps; for example 130 levels gives rate 9, so 13.33% rises to 15.00%.
-            if (total_levels - 1 == actual__level)
+            if (total_levels - 1 == GamePlay.actual_level)
             {
                 int rate = (total_levels - 1) % 60;
                 if (is_first_time_level_complete)
@@ -242,10 +241,6 @@ namespace Shared
         }
         public override void Draw(GameTime gameTime)
         {
-            // The second check in the true case always passes; both branches only choose which
-            // panel to draw.
-            bool isLevelCompleteTrue = true;
-
             spriteBatch.Draw(screenManager.blank, new Rectangle(0,0,
                 Device_Width, Device_Height), Color.Black * 0.7f); 
 
@@ -255,11 +250,7 @@ namespace Shared
                         DrawFailedAlertScreen();
                     break;
                 case true:
-                    if (isLevelComplete == isLevelCompleteTrue)
-                    {
-                        
-                        DrawCompleteAlertScreen();
-                    }
+                    DrawCompleteAlertScreen();
                     break;
             }
                     base.Draw(gameTime);
@@ -336,7 +327,7 @@ namespace Shared
             }
 
             // percentage is drawn with two decimals, so 13.333 shows as "13.33".
-            string tmp = string.Format("{0:0.00}", percentage);
+            string percentText = string.Format("{0:0.00}", percentage);
 
             if (is_new_record)
             {
@@ -370,7 +361,7 @@ namespace Shared
                     {
                         // The percentage is centred in a 160-pixel slot starting at x 90; the
                         // leading spaces in "proceeded" leave room for it.
-                        spriteBatch.DrawString(gameFont, tmp + "%", new Vector2((90 + (160 - 0.45f * gameFont.MeasureString(tmp + "%").X) / 2f), 450) + _tween.Location,
+                        spriteBatch.DrawString(gameFont, percentText + "%", new Vector2((90 + (160 - 0.45f * gameFont.MeasureString(percentText + "%").X) / 2f), 450) + _tween.Location,
                      Color.Green, 0.0f, new Vector2(0, 0), 0.4f,
                    SpriteEffects.None, 0.0f);
                         spriteBatch.DrawString(gameFont, "         proceeded", new Vector2((Device_Width - 0.4f * gameFont.MeasureString("         proceeded").X) / 2f, 450) + _tween.Location,
@@ -408,7 +399,7 @@ namespace Shared
                   SpriteEffects.None, 0.0f);
                 else
                 {
-                    spriteBatch.DrawString(gameFont, tmp + "%", new Vector2((90 + (160 - 0.45f * gameFont.MeasureString(tmp+"%").X)/2f), 450) + _tween.Location,
+                    spriteBatch.DrawString(gameFont, percentText + "%", new Vector2((90 + (160 - 0.45f * gameFont.MeasureString(percentText+"%").X)/2f), 450) + _tween.Location,
                      Color.Green, 0.0f, new Vector2(0, 0), 0.4f,
                    SpriteEffects.None, 0.0f);
                     spriteBatch.DrawString(gameFont, "         proceeded", new Vector2((Device_Width - 0.4f * gameFont.MeasureString("         proceeded").X) / 2f, 450) + _tween.Location,
@@ -434,14 +425,13 @@ namespace Shared
         /// </summary>
         private void DrawString(String str)
         {
-            String tem = "";
             for (int i = 0; i < str.Length; i++)
             {
-                tem = str[i] + "";
+                string character = str[i] + "";
 
-                spriteBatch.DrawString(gameFont, tem, new Vector2(122 + i * 25, 307) + _tween.Location, Color.Brown * 0.75f, 0.0f, new Vector2(0, 0), 0.59f,
+                spriteBatch.DrawString(gameFont, character, new Vector2(122 + i * 25, 307) + _tween.Location, Color.Brown * 0.75f, 0.0f, new Vector2(0, 0), 0.59f,
                SpriteEffects.None, 0.0f);
-                spriteBatch.DrawString(gameFont, tem, new Vector2(123 + i * 25, 309) + _tween.Location, Color.Yellow, 0.0f, new Vector2(0, 0), 0.5f,
+                spriteBatch.DrawString(gameFont, character, new Vector2(123 + i * 25, 309) + _tween.Location, Color.Yellow, 0.0f, new Vector2(0, 0), 0.5f,
                 SpriteEffects.None, 0.0f);
             }
         }

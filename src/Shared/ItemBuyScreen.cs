@@ -21,8 +21,8 @@ namespace Shared
     {
         #region Variables
         private Vector2 levelButtonPosition, tappingPosition;
-        private int NumberOfRow = 3, NumberOfColoumn = 3, button_height = 180, button_width = 133, noOfPages = 2, xGapBetweenButtons = 20, yGapBetweenButtons = 10, temp;
-        private int xGap = 18, ygap = 135, lengthOfInt;
+        private int NumberOfRow = 3, NumberOfColoumn = 3, button_height = 180, button_width = 133, noOfPages = 2, xGapBetweenButtons = 20, yGapBetweenButtons = 10;
+        private int xGap = 18, ygap = 135;
         private string str1;
         private static ItemBuyScreen _instance;
         private bool isTweenUpdate = false;
@@ -397,10 +397,6 @@ namespace Shared
                         // origin.
                         levelButtonPosition.X = k * Device_Width + xGap + (button_width + xGapBetweenButtons) * j + _tween.Location.X;
                         levelButtonPosition.Y = ygap + (button_height + yGapBetweenButtons) * i;
-
-                        temp = k * NumberOfRow * NumberOfColoumn + (NumberOfColoumn) * i + j + 1;
-                        str1 = Convert.ToString(temp);
-                        lengthOfInt = str1.Length;
 
                         spriteBatch.Draw(ballImage, levelButtonPosition, Color.White);
                         // l counts drawn cells across all pages and equals the ball index. Only

@@ -29,9 +29,9 @@ namespace Shared
             GamePlay.virtualMatrix[_row, _col] = "None";
         }
 
-        public void CreateOverLapTile(string tileIndex)
+        public void CreateOverLapTile(string tileName)
         {
-            over_lapped_tiles.Add(tileIndex);
+            over_lapped_tiles.Add(tileName);
         }
 
         public int overLapped_count()
@@ -70,12 +70,11 @@ namespace Shared
             // is scaled 0.2 smaller than a normal block.
             for (int i = 0; i < over_lapped_tiles.Count;i++)
             {
-                string index = "";
-                index = over_lapped_tiles[i];
+                string tileName = over_lapped_tiles[i];
                 spriteBatch.Draw(GamePlay.Instance._texblocks,
                                 new Vector2(GamePlay.leftGap + (this.col * GamePlay.imageWidth)+GamePlay.imageWidth/2, GamePlay.upperGap + (this.row * GamePlay.imageHeight) + GamePlay.imageHeight/2),
-                                new Rectangle(GamePlay.Instance._sprites[index]._source.X,GamePlay.Instance._sprites[index]._source.Y,GamePlay.Instance._sprites[index]._source.Width,GamePlay.Instance._sprites[index]._source.Height),
-                                Color.White, GamePlay.Instance._sprites[index].angle, GamePlay.Instance._sprites[index].center, GamePlay.Instance._blockScale - 0.2f, SpriteEffects.None, 0f);
+                                new Rectangle(GamePlay.Instance._sprites[tileName]._source.X,GamePlay.Instance._sprites[tileName]._source.Y,GamePlay.Instance._sprites[tileName]._source.Width,GamePlay.Instance._sprites[tileName]._source.Height),
+                                Color.White, GamePlay.Instance._sprites[tileName].angle, GamePlay.Instance._sprites[tileName].center, GamePlay.Instance._blockScale - 0.2f, SpriteEffects.None, 0f);
             }
             // The stack count appears in the lower-right corner only when the plate is not empty.
             if(over_lapped_tiles.Count>0)

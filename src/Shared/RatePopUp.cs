@@ -97,11 +97,8 @@ namespace Shared
         {
             spriteBatch.Draw(screenManager.blank, new Rectangle(0, 0, Device_Width, Device_Height), Color.Black * 0.8f);
 
-            // offset is 0, so it has no effect on the layout.
-            int offset = 0;
-
             spriteBatch.Draw(GamePlay.Instance._assets[22],
-                            new Vector2(Device_Width / 2, Device_Height / 2-offset) + _tween.Location, null, Color.White,
+                            new Vector2(Device_Width / 2, Device_Height / 2) + _tween.Location, null, Color.White,
                             0,
                             new Vector2(GamePlay.Instance._assets[22].Width / 2, GamePlay.Instance._assets[22].Height / 2),
                             1.25f, SpriteEffects.None, 0f);
@@ -112,7 +109,7 @@ namespace Shared
                                 Color.White, 0, new Vector2(0f), 0.4f, SpriteEffects.None, 0f);
 
             spriteBatch.DrawString(gameFont, "Enjoying Let Me Roll?",
-                                new Vector2((Device_Width - GamePlay.Instance._assets[22].Width) / 2 + ((GamePlay.Instance._assets[22].Width - gameFont.MeasureString("Enjoying Let Me Roll?").X * 0.45f) / 2), (Device_Height - GamePlay.Instance._assets[22].Height) / 2 + 70-offset) + _tween.Location,
+                                new Vector2((Device_Width - GamePlay.Instance._assets[22].Width) / 2 + ((GamePlay.Instance._assets[22].Width - gameFont.MeasureString("Enjoying Let Me Roll?").X * 0.45f) / 2), (Device_Height - GamePlay.Instance._assets[22].Height) / 2 + 70) + _tween.Location,
                                 Color.White, 0, new Vector2(0f), 0.45f, SpriteEffects.None, 0f);
 
             // '#' splits the feedback message into lines 22px apart.
@@ -120,26 +117,26 @@ namespace Shared
             for (int i = 0; i < feedback_message.Length; i++)
             {
                 spriteBatch.DrawString(gameFont, feedback_message[i],
-                              new Vector2((Device_Width - GamePlay.Instance._assets[22].Width) / 2 + ((GamePlay.Instance._assets[22].Width - gameFont.MeasureString(feedback_message[i]).X * 0.3f) / 2), 360 + (i * 22)-offset) + _tween.Location,
+                              new Vector2((Device_Width - GamePlay.Instance._assets[22].Width) / 2 + ((GamePlay.Instance._assets[22].Width - gameFont.MeasureString(feedback_message[i]).X * 0.3f) / 2), 360 + (i * 22)) + _tween.Location,
                               Color.White, 0, new Vector2(0f), 0.3f, SpriteEffects.None, 0f);
             }
             string[] button_text = { "may be later", "rate now" };
-            spriteBatch.Draw(GamePlay.Instance._assets[21], new Rectangle(60, 500 + (int)_tween.Location.Y-offset, 160, 60), Color.White);
+            spriteBatch.Draw(GamePlay.Instance._assets[21], new Rectangle(60, 500 + (int)_tween.Location.Y, 160, 60), Color.White);
             // Each label is drawn twice: a slightly larger orange copy 1px down-left, then white
             // on top, to give a shadow.
             spriteBatch.DrawString(gameFont, button_text[0],
-                new Vector2(60 + (160 - gameFont.MeasureString(button_text[0]).X * 0.38f) / 2 - 1, 514-offset+1) + _tween.Location,
+                new Vector2(60 + (160 - gameFont.MeasureString(button_text[0]).X * 0.38f) / 2 - 1, 514+1) + _tween.Location,
                 Color.Orange, 0, new Vector2(0f), 0.38f, SpriteEffects.None, 0f);
             spriteBatch.DrawString(gameFont, button_text[0],
-                new Vector2(60 + (160 - gameFont.MeasureString(button_text[0]).X * 0.37f) / 2, 514-offset) + _tween.Location,
+                new Vector2(60 + (160 - gameFont.MeasureString(button_text[0]).X * 0.37f) / 2, 514) + _tween.Location,
                 Color.White, 0, new Vector2(0f), 0.37f, SpriteEffects.None, 0f);
 
-            spriteBatch.Draw(GamePlay.Instance._assets[21], new Rectangle(265, 500 + (int)_tween.Location.Y-offset, 160, 60), Color.White);
+            spriteBatch.Draw(GamePlay.Instance._assets[21], new Rectangle(265, 500 + (int)_tween.Location.Y, 160, 60), Color.White);
             spriteBatch.DrawString(gameFont, button_text[1],
-                new Vector2(265 + (160 - gameFont.MeasureString(button_text[1]).X * 0.46f) / 2 - 1, 512-offset+1) + _tween.Location,
+                new Vector2(265 + (160 - gameFont.MeasureString(button_text[1]).X * 0.46f) / 2 - 1, 512+1) + _tween.Location,
                 Color.Orange, 0, new Vector2(0f), 0.46f, SpriteEffects.None, 0f);
             spriteBatch.DrawString(gameFont, button_text[1],
-                new Vector2(265 + (160 - gameFont.MeasureString(button_text[1]).X * 0.45f) / 2, 512-offset) + _tween.Location,
+                new Vector2(265 + (160 - gameFont.MeasureString(button_text[1]).X * 0.45f) / 2, 512) + _tween.Location,
                 Color.White, 0, new Vector2(0f), 0.45f, SpriteEffects.None, 0f);
             base.Draw(gameTime);
         }

@@ -86,7 +86,6 @@ namespace Shared
         private float Button_BorderPercentage;
 
         private float TextScaling_Limit;
-        private Texture2D tempTextureLoad;
 
         public AdManager _ads;
 
@@ -254,9 +253,8 @@ namespace Shared
         {
             using (Stream stream = activity.Assets.Open(imageName))
             {
-                tempTextureLoad = Texture2D.FromStream(GraphicsDevice, stream);
+                return Texture2D.FromStream(GraphicsDevice, stream);
             }
-            return tempTextureLoad;
         }
 
         #region TweenTingImplementation
@@ -284,17 +282,13 @@ namespace Shared
             int height = reader.ReadInt32();
             int mipCount = reader.ReadInt32();
 
-            int levels = mipCount;
             var tex = new Texture2D(graphicsDevice, width, height, mipCount > 1, SurfaceFormat.Color);
             for (int i = 0; i < mipCount; i++)
             {
                 int dataSize = reader.ReadInt32();
                 byte[] data = reader.ReadBytes(dataSize);
 
-                if (i < levels)
-                {
-                    tex.SetData<byte>(i, null, data, 0, data.Length);
-                }
+                tex.SetData<byte>(i, null, data, 0, data.Length);
             }
 
             reader.Dispose();
@@ -583,14 +577,9 @@ namespace Shared
         /// <param name="ScreenInstance"></param>
         public void setCurrentScreen(GameScreen ScreenInstance, bool isPreviousScreenFaded = false, bool isWordListAlwaysUpdates = false)
         {
-            bool m_currentScreenIsFaded = true;
-
             if (isPreviousScreenFaded)
             {
-                if (isPreviousScreenFaded == m_currentScreenIsFaded)
-                {
-                    fadedGameScreen = drawableGameScreen;
-                }
+                fadedGameScreen = drawableGameScreen;
             }
             else fadedGameScreen = null;
             if (!gameScreens.Contains(ScreenInstance))
@@ -684,8 +673,7 @@ namespace Shared
 
         public bool isClickOnAdd()
         {
-            bool isClicked = false;
-            return isClicked;
+            return false;
         }
 
        private async void OpenLinkUWP(string url)

@@ -90,22 +90,20 @@ namespace Shared
         private void DrawTile(int i, int j, SpriteBatch spriteBatch)
         {
 
-            string _position = "";
-
-            _position = virtualMatrix[i, j];
+            string tileName = virtualMatrix[i, j];
 
             // Position is the tile centre, because the sprite's own centre is passed as the
             // origin.
             spriteBatch.Draw(GamePlay.Instance._texblocks, 
                                            Vector2(position.X + j * imageWidth + (imageWidth / 2),
                                                    position.Y + i * imageHeight + (imageHeight / 2)),
-                                                   new Rectangle(GamePlay.Instance._sprites[_position]._source.X, 
-                                                                 GamePlay.Instance._sprites[_position]._source.Y,
-                                                                 GamePlay.Instance._sprites[_position]._source.Width,
-                                                                 GamePlay.Instance._sprites[_position]._source.Height),
+                                                   new Rectangle(GamePlay.Instance._sprites[tileName]._source.X, 
+                                                                 GamePlay.Instance._sprites[tileName]._source.Y,
+                                                                 GamePlay.Instance._sprites[tileName]._source.Width,
+                                                                 GamePlay.Instance._sprites[tileName]._source.Height),
                                                    Color.White,
-                                                   GamePlay.Instance._sprites[_position].angle,
-                                                   GamePlay.Instance._sprites[_position].center,
+                                                   GamePlay.Instance._sprites[tileName].angle,
+                                                   GamePlay.Instance._sprites[tileName].center,
                                                    _blockScale, SpriteEffects.None, 0.0f);
 
             // Rotation-mode cells get a marker drawn over the tile at three quarters of the tile

@@ -77,8 +77,7 @@ namespace Shared
             // not add duplicate keys, which Dictionary.Add would throw on.
             if (GamePlay.Instance._sprites.Count == 0)
             {
-                PList temp = new PList();
-                PList _frames = new PList();
+                PList _frames;
 
                 string[] _XmlFiles = { "logo.xml" };
 
@@ -94,7 +93,7 @@ namespace Shared
                     {
                         // Frame keys are stored without ".png", which is how Draw calls look them
                         // up, such as "fly_coin_3".
-                        string key = item.Key.Replace(".png", ""); ;
+                        string key = item.Key.Replace(".png", "");
 
 
                         PList values = (PList)_frames[item.Key];
@@ -131,8 +130,7 @@ namespace Shared
 
         private void LoadNewXML(string xml_file)
         {
-            PList temp = new PList();
-            PList _frames = new PList();
+            PList _frames;
 
 
             progressvalue++;
@@ -144,7 +142,7 @@ namespace Shared
 
             foreach (KeyValuePair<string, object> item in _frames)
             {
-                string key = item.Key.Replace(".png", ""); ;
+                string key = item.Key.Replace(".png", "");
                 
                
                 PList values = (PList)_frames[item.Key];
@@ -160,8 +158,7 @@ namespace Shared
 
         private void LoadXMLFiles()
         {
-            PList temp = new PList();
-            PList _frames = new PList();
+            PList _frames;
 
             for (int ii = 0; ii < _xmlFiles.Length; ii++)
             {
@@ -175,7 +172,7 @@ namespace Shared
 
                 foreach (KeyValuePair<string, object> item in _frames)
                 {
-                    string key = item.Key.Replace(".png", ""); ;
+                    string key = item.Key.Replace(".png", "");
 
 
                     PList values = (PList)_frames[item.Key];
