@@ -41,11 +41,11 @@ namespace Shared
             // saved data on startup find it ready.
             _DataHelper.CreateDatabase();
 
-            Start g = new Start();
+            Start game = new Start();
             // The game's view must be the content view before Run is called, or it has nothing to
             // draw into.
-            SetContentView((View)g.Services.GetService(typeof(View)));
-            g.Run();
+            SetContentView((View)game.Services.GetService(typeof(View)));
+            game.Run();
 
             
             // Run returns while the game keeps going, so bars are hidden after the game view is in

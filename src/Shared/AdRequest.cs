@@ -59,8 +59,8 @@ namespace Shared
             {
                 if (!CheckForVersion)
                 {
-                    String s = MainPage.LevelNumber[0] + "." + MainPage.LevelNumber[1] + "." + MainPage.LevelNumber[2] + "." + MainPage.LevelNumber[3] + "." + MainPage.LevelNumber[4] + "." + MainPage.LevelNumber[5];
-                    Url = AdServer + "/CheckNewVersionAndroid.aspx?game=" + ScreenManager.Game_Name + "&level=" + s;
+                    String levels = MainPage.LevelNumber[0] + "." + MainPage.LevelNumber[1] + "." + MainPage.LevelNumber[2] + "." + MainPage.LevelNumber[3] + "." + MainPage.LevelNumber[4] + "." + MainPage.LevelNumber[5];
+                    Url = AdServer + "/CheckNewVersionAndroid.aspx?game=" + ScreenManager.Game_Name + "&level=" + levels;
 
                     request = HttpWebRequest.Create(Url) as HttpWebRequest;                               //Create http webrequest from http url
                     request.UserAgent = UserAgent;                                             //Set user-agent string.

@@ -68,7 +68,7 @@ namespace Shared
         private Vector2 _ballPosition, _ballFinalPosition, _ballCenter;
         private Vector2 start_Extra = Vector2.Zero, end_Extra = Vector2.Zero;
         private float _ballRotation, maxRotation, _ballSpin;
-        private int direction, _currentCount, _ballSpeed = 1, _fastString = 19, _lastRow, _lastCol;
+        private int direction, _currentCount, _ballSpeed = 1, _fastButtonFrame = 19, _lastRow, _lastCol;
         private string _ballLastDirection = "", lastIndex = "";
         /// <summary>Frames left before the ball starts or the summary opens.</summary>
         private int timer, summaryDelay;
@@ -236,7 +236,7 @@ namespace Shared
             canDetectTouch = false;
             timer = summaryDelay = 0;
             _ballSpeed = 1;
-            _fastString = 19;
+            _fastButtonFrame = 19;
             _currentCount = 0;
             _slidingTile = null;
             _listOfBlocks.Clear();
@@ -760,7 +760,7 @@ namespace Shared
                 spriteBatch.DrawString(gameFont, "50", new Vector2(176, 682), _fontColor, 0, Vector2.Zero, 0.4f, SpriteEffects.None, 0);
             }
             spriteBatch.Draw(MainPage.Instance._images, new Rectangle(345, 660, 60, 60), _sprites["game_btn_retry"]._source, Color.White);
-            string second = isMoving ? (_fastString == 20 ? "btn-fast-on" : "btn-fast") : "btn-undo";
+            string second = isMoving ? (_fastButtonFrame == 20 ? "btn-fast-on" : "btn-fast") : "btn-undo";
             spriteBatch.Draw(MainPage.Instance._images, new Rectangle(415, 660, 60, 60), _sprites[second]._source, Color.White);
         }
 

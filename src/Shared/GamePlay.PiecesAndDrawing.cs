@@ -857,16 +857,16 @@ namespace Shared
         /// Every character must be 0-9: Convert.ToInt32 throws FormatException on anything else,
         /// and a null string throws at Length.
         /// </summary>
-        public void DrawNumber(SpriteBatch spriteBatch, String str1, Vector2 _position, Color color, float _scale)
+        public void DrawNumber(SpriteBatch spriteBatch, String digits, Vector2 _position, Color color, float _scale)
         {
             // Spacing is scaled and truncated, so scale 0.5 gives 30 px per digit, but the -30 and
             // -32 offsets are not scaled. With origin (30,32), the first digit's centre sits 30
             // left of and 32 above _position. For "205" the source cells start at x 120, 0 and
             // 300.
             int len = (int)(60 * _scale);
-            for (int i = 0; i < str1.Length; i++)
+            for (int i = 0; i < digits.Length; i++)
             {
-                spriteBatch.Draw(_assets[0], _position + new Vector2(i * len - 30, -32), new Rectangle(Convert.ToInt32(str1.Substring(i, 1)) * 60, 0, 60, 64), Color.White, 0, new Vector2(30, 32), _scale, SpriteEffects.None, 0f);
+                spriteBatch.Draw(_assets[0], _position + new Vector2(i * len - 30, -32), new Rectangle(Convert.ToInt32(digits.Substring(i, 1)) * 60, 0, 60, 64), Color.White, 0, new Vector2(30, 32), _scale, SpriteEffects.None, 0f);
             }
         }
         #endregion

@@ -87,17 +87,17 @@ namespace Shared
                                                 timer = 0;
                                             else
                                             {
-                                                // _fastString switches between 19 and 20, with ball
+                                                // _fastButtonFrame switches between 19 and 20, with ball
                                                 // speed 5 for 20 and 1 for 19. Any other value
                                                 // leaves the speed unchanged.
-                                                if (_fastString == 19)
+                                                if (_fastButtonFrame == 19)
                                                 {
-                                                    _fastString = 20;
+                                                    _fastButtonFrame = 20;
                                                     _ballSpeed = 5;
                                                 }
-                                                else if (_fastString == 20)
+                                                else if (_fastButtonFrame == 20)
                                                 {
-                                                    _fastString = 19;
+                                                    _fastButtonFrame = 19;
                                                     _ballSpeed = 1;
                                                 }
                                             }

@@ -23,7 +23,7 @@ namespace Shared
         private bool canDetectTouch;
         private TweenAccesors.TweenObject _tween;
         float text_scaling;
-        private List<Star> _listOFStars = new List<Star>();
+        private List<Star> _listOfStars = new List<Star>();
         int starNumber;
         int delay;
         bool start;
@@ -85,9 +85,9 @@ namespace Shared
             _tween = new TweenAccesors.TweenObject();
             // Middle star is larger (0.61) and sits 10 pixels higher than the two side stars
             // (0.475).
-            _listOFStars.Add(new Star(new Vector2(162, 237.5f), 0,1,new Vector2(0.475f,0.475f),1));
-            _listOFStars.Add(new Star(new Vector2(241, 227.5f), 0,15,new Vector2(0.61f,0.61f),2));
-            _listOFStars.Add(new Star(new Vector2(322.5f, 237.5f), 0, 29, new Vector2(0.475f, 0.475f), 3));
+            _listOfStars.Add(new Star(new Vector2(162, 237.5f), 0,1,new Vector2(0.475f,0.475f),1));
+            _listOfStars.Add(new Star(new Vector2(241, 227.5f), 0,15,new Vector2(0.61f,0.61f),2));
+            _listOfStars.Add(new Star(new Vector2(322.5f, 237.5f), 0, 29, new Vector2(0.475f, 0.475f), 3));
             base.Initialize();
         }
 
@@ -123,7 +123,7 @@ namespace Shared
                 // larger count would go out of range.
                 for (int i = 0; i < GamePlay.Instance.starCount; i++)
                 {
-                    _listOFStars[i].Reset();
+                    _listOfStars[i].Reset();
                 }
 
                 // Star mode always counts as a new record; other modes count one when there was no
@@ -415,7 +415,7 @@ namespace Shared
             // Drawn last so the stars sit on top of the panel text.
             for (int i = 0; i < GamePlay.Instance.starCount; i++)
             {
-                _listOFStars[i].Draw(spriteBatch, Vector2.Zero);
+                _listOfStars[i].Draw(spriteBatch, Vector2.Zero);
             }            
         }
 
@@ -448,7 +448,7 @@ namespace Shared
                     {
                         for (int x = 0; x < GamePlay.Instance.starCount; x++)
                         {
-                            _listOFStars[x].Start();
+                            _listOfStars[x].Start();
                         }
                         start = true;
                         canDetectTouch = true;
@@ -465,7 +465,7 @@ namespace Shared
                         percentage = Max_percentage;
                     for (int i = 0; i < GamePlay.Instance.starCount; i++)
                     {
-                        _listOFStars[i].Movement();
+                        _listOfStars[i].Movement();
                     }
                 }
                 }

@@ -23,7 +23,7 @@ namespace Shared
         private Vector2 levelButtonPosition, tappingPosition;
         private int NumberOfRow = 3, NumberOfColoumn = 3, button_height = 180, button_width = 133, noOfPages = 2, xGapBetweenButtons = 20, yGapBetweenButtons = 10;
         private int xGap = 18, ygap = 135;
-        private string str1;
+        private string title;
         private static ItemBuyScreen _instance;
         private bool isTweenUpdate = false;
         private int currentPage = 1, initialNumber_of_page = 0;
@@ -331,9 +331,9 @@ namespace Shared
 
 
 
-            str1 = "Purchase Ball";
+            title = "Purchase Ball";
             // The title is centred by measuring its width at the 0.7 draw scale.
-            spriteBatch.DrawString(GameScreen.gameFont, str1, new Vector2((Device_Width -0.7f * gameFont.MeasureString(str1).X)/2f, 30), GamePlay.Instance._fontColor, 0f, new Vector2(0f,0f), 0.7f, SpriteEffects.None, 0);
+            spriteBatch.DrawString(GameScreen.gameFont, title, new Vector2((Device_Width -0.7f * gameFont.MeasureString(title).X)/2f, 30), GamePlay.Instance._fontColor, 0f, new Vector2(0f,0f), 0.7f, SpriteEffects.None, 0);
 
             // Draw the Total Coins
             spriteBatch.Draw(GamePlay.Instance._assets[11], new Vector2(331,730), Color.White);
@@ -385,7 +385,7 @@ namespace Shared
         public void DrawItems()
         {
             Texture2D ballImage = GamePlay.Instance._assets[20];
-            int l=0;
+            int ballIndex=0;
             for (int k = 0; k < noOfPages; k++)
             {
                 for (int i = 0; i < NumberOfRow; i++)
@@ -399,17 +399,17 @@ namespace Shared
                         levelButtonPosition.Y = ygap + (button_height + yGapBetweenButtons) * i;
 
                         spriteBatch.Draw(ballImage, levelButtonPosition, Color.White);
-                        // l counts drawn cells across all pages and equals the ball index. Only
-                        // indexes 0 to 20 get a ball and label. Two pages of 9 cells bring l up to
+                        // ballIndex counts drawn cells across all pages. Only indexes 0 to 20 get a
+                        // ball and label. Two pages of 9 cells bring ballIndex up to
                         // 17.
-                        if (l <= 20)
+                        if (ballIndex <= 20)
                         {
 
                             // Owned balls show SELECT or SELECTED with a spinning highlight.
-                            // Unowned balls show the coin icon and price_per_ball[l].
-                            if (MainPage._new_info_list.ContainsKey("ball_" + (l)))
+                            // Unowned balls show the coin icon and price_per_ball[ballIndex].
+                            if (MainPage._new_info_list.ContainsKey("ball_" + (ballIndex)))
                             {
-                                if (MainPage.selected_ball == l)
+                                if (MainPage.selected_ball == ballIndex)
                                 {
                                     spriteBatch.DrawString(GameScreen.gameFont, "SELECTED",  levelButtonPosition + new Vector2((button_width - 0.25f * gameFont.MeasureString("SELECTED").X) / 2f, 134), Color.White, 0f, new Vector2(0, 0), 0.25f, SpriteEffects.None, 0);
                                     spriteBatch.Draw(GamePlay.Instance._assets[19], levelButtonPosition + new Vector2(button_width/2,67), null, Color.White, MathHelper.ToRadians(rotation),new Vector2(GamePlay.Instance._assets[19].Width/2,GamePlay.Instance._assets[19].Height/2), 0.55f, SpriteEffects.None, 0);
@@ -422,10 +422,10 @@ namespace Shared
                             else
                             {
                                 spriteBatch.Draw(GamePlay.Instance._assets[8], levelButtonPosition + new Vector2(40, 145), null, Color.White, 0, new Vector2(GamePlay.Instance._assets[8].Width / 2, GamePlay.Instance._assets[8].Height / 2), 0.625f, SpriteEffects.None, 0);
-                                spriteBatch.DrawString(GameScreen.gameFont, price_per_ball[l] + "", levelButtonPosition + new Vector2(65, 129), Color.White, 0, new Vector2(0,0), 0.4f, SpriteEffects.None, 0);
+                                spriteBatch.DrawString(GameScreen.gameFont, price_per_ball[ballIndex] + "", levelButtonPosition + new Vector2(65, 129), Color.White, 0, new Vector2(0,0), 0.4f, SpriteEffects.None, 0);
                             }
-                            spriteBatch.Draw(GamePlay.Instance._assets[5], levelButtonPosition + new Vector2(button_width / 2, 67), GamePlay.Instance._sprites["ball_" + l]._source, Color.White, GamePlay.Instance._sprites["ball_" + l].angle, GamePlay.Instance._sprites["ball_" + l].center, 0.55f, SpriteEffects.None, 0);
-                             l++; 
+                            spriteBatch.Draw(GamePlay.Instance._assets[5], levelButtonPosition + new Vector2(button_width / 2, 67), GamePlay.Instance._sprites["ball_" + ballIndex]._source, Color.White, GamePlay.Instance._sprites["ball_" + ballIndex].angle, GamePlay.Instance._sprites["ball_" + ballIndex].center, 0.55f, SpriteEffects.None, 0);
+                             ballIndex++; 
                         }
                                                             
                     }

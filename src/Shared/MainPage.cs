@@ -123,7 +123,7 @@ namespace Shared
         }
 
         /// <summary>Switch 3 is the sound, 4 the music; value -1 flips it, 0 turns it on, 1 off.</summary>
-        public void UpdteButtons(int button, int value)
+        public void UpdateButtons(int button, int value)
         {
             int setting = button == 3 ? 0 : 1;
             settingArray[setting] = value == -1 ? 1 - settingArray[setting] : value;
@@ -184,9 +184,9 @@ namespace Shared
                     }
                 }
                 if (screenManager.checkPoints(new Rectangle(40, 700, 70, 70)))
-                    UpdteButtons(3, -1);
+                    UpdateButtons(3, -1);
                 else if (screenManager.checkPoints(new Rectangle(130, 700, 70, 70)))
-                    UpdteButtons(4, -1);
+                    UpdateButtons(4, -1);
                 else if (screenManager.checkPoints(new Rectangle(370, 700, 70, 70)))
                 {
                     AudioManager.PlaySound("click");

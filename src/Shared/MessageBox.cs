@@ -21,14 +21,14 @@ namespace Shared
         private int clickedButton = 0;
         int[] button = { 5, 8, 10, 6 };
         public int[] _scale = new int[3];
-        public massageState drawMassageOn;
+        public massageState drawMessageOn;
         public bool[] isClick = new bool[3];
         public Color _textColor = Color.White;
         public static int leftGap;
         /// <summary>
         /// Single shared instance, created lazily by Instance.
         /// </summary>
-        private static MessageBox massageBox;
+        private static MessageBox messageBox;
         private TweenAccesors.TweenObject _tweenObject;
         private bool isStart;
         public bool isButtonClicked = false;
@@ -48,11 +48,11 @@ namespace Shared
         {
             get
             {
-                if (massageBox == null)
+                if (messageBox == null)
                 {
-                    massageBox = new MessageBox();
+                    messageBox = new MessageBox();
                 }
-                return massageBox;
+                return messageBox;
             }
         }
 
@@ -65,11 +65,11 @@ namespace Shared
                                                 new Vector2(1.25f, 1.25f), 0, Color.White, "");
             // Order matters: index 0 is the sound toggle and 1 to 3 match the clickedButton cases
             // in Update.
-            string[] tileType = { MainPage.Instance._soundString, "game_btn_menu", "game_btn_retry", "game_btn_continue" };
-            for (int i = 0; i < tileType.Length; i++)
+            string[] buttonSprites = { MainPage.Instance._soundString, "game_btn_menu", "game_btn_retry", "game_btn_continue" };
+            for (int i = 0; i < buttonSprites.Length; i++)
             {
-                _tweenAnimations[i + 1] = new TweenAccesors.TweenTexture2D(MainPage.Instance._images, new Vector2(110 + GamePlay.Instance._sprites[tileType[i]]._source.Width / 2, 405 + i * 100 + GamePlay.Instance._sprites[tileType[i]]._source.Height / 2),
-                                                new Vector2(0, 0), 0, Color.White, tileType[i]);
+                _tweenAnimations[i + 1] = new TweenAccesors.TweenTexture2D(MainPage.Instance._images, new Vector2(110 + GamePlay.Instance._sprites[buttonSprites[i]]._source.Width / 2, 405 + i * 100 + GamePlay.Instance._sprites[buttonSprites[i]]._source.Height / 2),
+                                                new Vector2(0, 0), 0, Color.White, buttonSprites[i]);
             }
             base.Initialize();
         }
@@ -109,18 +109,18 @@ namespace Shared
 
             // Same order as in Initialize; the sound sprite name is read again so it matches the
             // current sound state.
-            string[] tileType = { MainPage.Instance._soundString, "game_btn_menu", "game_btn_retry", "game_btn_continue" };
-            float animatescale = 0.5f;
+            string[] buttonSprites = { MainPage.Instance._soundString, "game_btn_menu", "game_btn_retry", "game_btn_continue" };
+            float animationDelay = 0.5f;
             // The buttons are rebuilt here at x=240, 70px apart, replacing the ones made in
             // Initialize.
             for (int i = 0; i < 4; i++)
             {
-                _tweenAnimations[i + 1] = new TweenAccesors.TweenTexture2D(MainPage.Instance._images, new Vector2(240, 270 + i * 70 + GamePlay.Instance._sprites[tileType[i]]._source.Height / 2),
-                                                new Vector2(0, 0), 0, Color.White, tileType[i]);
-                screenManager.UpdateBlock(_tweenAnimations[i + 1], new Vector2(0.6f, 0.6f), "H", animatescale, 0.25f);
+                _tweenAnimations[i + 1] = new TweenAccesors.TweenTexture2D(MainPage.Instance._images, new Vector2(240, 270 + i * 70 + GamePlay.Instance._sprites[buttonSprites[i]]._source.Height / 2),
+                                                new Vector2(0, 0), 0, Color.White, buttonSprites[i]);
+                screenManager.UpdateBlock(_tweenAnimations[i + 1], new Vector2(0.6f, 0.6f), "H", animationDelay, 0.25f);
                 // Each later button has a larger delay argument (0.5, 0.6, 0.7, 0.8), so they
                 // animate in one after another.
-                animatescale += 0.1f;
+                animationDelay += 0.1f;
             }
             base.ReInitialize();
         }
@@ -295,7 +295,7 @@ namespace Shared
                                         {
                                             // Sound toggles in place and refreshes its icon; the
                                             // overlay stays open.
-                                            MainPage.Instance.UpdteButtons(3, -1);
+                                            MainPage.Instance.UpdateButtons(3, -1);
                                             _tweenAnimations[1].SetImagename(MainPage.Instance._soundString);
                                         }
                                         else
@@ -327,9 +327,9 @@ namespace Shared
         /// 0 closes the overlay, 1 closes it and restarts the level, 2 goes to MainPage without
         /// closing it first.
         /// </summary>
-        public void updtion(int updationValue)
+        public void ApplyChoice(int choice)
         {
-            switch (updationValue)
+            switch (choice)
             {
                 case 0:
                     screenManager.swapScreen();

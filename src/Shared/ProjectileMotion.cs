@@ -10,7 +10,7 @@ namespace Shared
     /// </summary>
     class ProjectileMotion : StaticThing
     {
-        private string tex;
+        private string tileName;
         private Vector2 position;
 
         int vel;
@@ -36,9 +36,9 @@ namespace Shared
 
         int power = 10;
 
-        public ProjectileMotion(string inTexture, int _row, int _col, int velocity, float angle, float inRotationSpeed, int delay = 0)
+        public ProjectileMotion(string inTileName, int _row, int _col, int velocity, float angle, float inRotationSpeed, int delay = 0)
         {
-            tex = inTexture;
+            tileName = inTileName;
 
             vel = velocity;
             this.angle = angle;
@@ -84,8 +84,8 @@ namespace Shared
 
         public void Draw(SpriteBatch spriteBatch)
         {
-            spriteBatch.Draw(GamePlay.Instance._texblocks, new Vector2(position.X, position.Y), new Rectangle(GamePlay.Instance._sprites[tex]._source.X, GamePlay.Instance._sprites[tex]._source.Y, GamePlay.Instance._sprites[tex]._source.Width, GamePlay.Instance._sprites[tex]._source.Height),
-                                Color.White, GamePlay.Instance._sprites[tex].angle + rotation, GamePlay.Instance._sprites[tex].center, GamePlay.Instance._blockScale, SpriteEffects.None, 0f);
+            spriteBatch.Draw(GamePlay.Instance._texblocks, new Vector2(position.X, position.Y), new Rectangle(GamePlay.Instance._sprites[tileName]._source.X, GamePlay.Instance._sprites[tileName]._source.Y, GamePlay.Instance._sprites[tileName]._source.Width, GamePlay.Instance._sprites[tileName]._source.Height),
+                                Color.White, GamePlay.Instance._sprites[tileName].angle + rotation, GamePlay.Instance._sprites[tileName].center, GamePlay.Instance._blockScale, SpriteEffects.None, 0f);
 
             if (isRotate)
             {
@@ -97,7 +97,7 @@ namespace Shared
 
             if (isStar)
             {
-                spriteBatch.Draw(LevelPage.Instance._levelPage, new Vector2(position.X + GamePlay.Instance._listOfStarPositions[tex].X, position.Y + GamePlay.Instance._listOfStarPositions[tex].Y), new Rectangle(GamePlay.Instance._sprites["star" + 0]._source.X, GamePlay.Instance._sprites["star" + 0]._source.Y, GamePlay.Instance._sprites["star" + 0]._source.Width, GamePlay.Instance._sprites["star" + 0]._source.Height),
+                spriteBatch.Draw(LevelPage.Instance._levelPage, new Vector2(position.X + GamePlay.Instance._listOfStarPositions[tileName].X, position.Y + GamePlay.Instance._listOfStarPositions[tileName].Y), new Rectangle(GamePlay.Instance._sprites["star" + 0]._source.X, GamePlay.Instance._sprites["star" + 0]._source.Y, GamePlay.Instance._sprites["star" + 0]._source.Width, GamePlay.Instance._sprites["star" + 0]._source.Height),
                                 Color.White, GamePlay.Instance._sprites["star" + 0].angle + rotation, GamePlay.Instance._sprites["star" + 0].center, 0.3f * GamePlay.Instance._blockScale, SpriteEffects.None, 0f);
             }
 

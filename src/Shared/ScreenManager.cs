@@ -48,14 +48,14 @@ namespace Shared
         public static SpriteFont GameFont, ArialFont;
         public static GestureSample gesture1;
         public Texture2D blank;
-        public static Texture2D massageBox;
+        public static Texture2D messageBox;
         public static MouseState mouseState1;
         public static GameScreen updateableGameScreen, drawableGameScreen, fadedGameScreen, AddPageGameScreen;
 
         private Rectangle fadedRect;
 
         public static XDocument languageManagerDocument = null;
-        public static XDocument launguageDocument = null;
+        public static XDocument languageDocument = null;
         private string currentCulture;
         public static string Game_Name;
 
@@ -78,7 +78,7 @@ namespace Shared
 
         public Coin _coin_reward = new Coin();
         public Activity1 activity;
-        private System.Timers.Timer t;
+        private System.Timers.Timer timer;
         public bool requestInterstitial, can_load_reward_video;
         internal bool IsInternetAvailable = false;
 
@@ -118,12 +118,12 @@ namespace Shared
 
             gameScreens.Clear();
 
-            if (t == null)
+            if (timer == null)
             {
-                t = new System.Timers.Timer();
-                t.Interval = 1000; // 1000 ms is one second
-                t.Elapsed += new System.Timers.ElapsedEventHandler(t_Elapsed);
-                t.Start();
+                timer = new System.Timers.Timer();
+                timer.Interval = 1000; // 1000 ms is one second
+                timer.Elapsed += new System.Timers.ElapsedEventHandler(Timer_Elapsed);
+                timer.Start();
 
             }
 
@@ -173,7 +173,7 @@ namespace Shared
 
 
 #region EVENTS
-        protected void t_Elapsed(object sender, ElapsedEventArgs e)
+        protected void Timer_Elapsed(object sender, ElapsedEventArgs e)
         {
             try
             {
@@ -257,7 +257,7 @@ namespace Shared
             }
         }
 
-        #region TweenTingImplementation
+        #region Tween Implementation
         public static Texture2D TextureFromUncompressedXnbStream(GraphicsDevice graphicsDevice, Stream stream)
         {
             var reader = new BinaryReader(stream);
@@ -339,7 +339,7 @@ namespace Shared
             .start(tweenManager);
         }
 
-        public void UpdateBall(TweenTexture2D _tween, Vector2 _target, bool isBaunceBack = false, bool isDialogBox = false)
+        public void UpdateBall(TweenTexture2D _tween, Vector2 _target, bool isBounceBack = false, bool isDialogBox = false)
         {
             if (isDialogBox)
             {
@@ -349,7 +349,7 @@ namespace Shared
                 .Delay(0f)
                 .start(tweenManager);
             }
-            else if (isBaunceBack)
+            else if (isBounceBack)
             {
                 Tween.to(_tween, 1, 0.3f)
                 .target(_target.X, _target.Y)
@@ -427,9 +427,9 @@ namespace Shared
             .start(tweenManager);
         }
 
-        public void UpdateHand(TweenTexture2D _tweenObject, Vector2 target, bool isRotateBolck = false)
+        public void UpdateHand(TweenTexture2D _tweenObject, Vector2 target, bool isRotateBlock = false)
         {
-            if (isRotateBolck)
+            if (isRotateBlock)
             {
                 Tween.to(_tweenObject, 3, 1)
                 .target(0.85f, 0.85f)
@@ -717,11 +717,11 @@ namespace Shared
                 languageManagerDocument = XDocument.Load(fileStream);
             }
 
-            if (launguageDocument == null)
+            if (languageDocument == null)
             {
                 using (System.IO.Stream fileStream1 = Microsoft.Xna.Framework.TitleContainer.OpenStream(@"default.xml")) //if you are reading an xml file from another project in your solution, then add the path of that project to the file name.
                 {
-                    launguageDocument = XDocument.Load(fileStream1);
+                    languageDocument = XDocument.Load(fileStream1);
                     language = Language.English;
                 }
             }
@@ -734,7 +734,7 @@ namespace Shared
         public static void loadXml(string currentCulture)
         {
             workingList.Clear();
-            launguageDocument = null;
+            languageDocument = null;
             if (languageManagerDocument == null)
             {
                 using (System.IO.Stream fileStream = Microsoft.Xna.Framework.TitleContainer.OpenStream(@"laungageManager.xml")) //if you are reading an xml file from another project in your solution, then add the path of that project to the file name.
@@ -743,11 +743,11 @@ namespace Shared
                 }
             }
 
-            if (launguageDocument == null)
+            if (languageDocument == null)
             {
                 using (System.IO.Stream fileStream1 = Microsoft.Xna.Framework.TitleContainer.OpenStream(@"default.xml")) //if you are reading an xml file from another project in your solution, then add the path of that project to the file name.
                 {
-                    launguageDocument = XDocument.Load(fileStream1);
+                    languageDocument = XDocument.Load(fileStream1);
                     language = Language.English;
 
                 }
@@ -766,7 +766,7 @@ namespace Shared
                 updateableGameScreen.wordsList = descendant1.Attribute("Texts").Value.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
                 updateableGameScreen.wordsList.Capacity = updateableGameScreen.wordsList.Count;
-                foreach (var descendant in launguageDocument.Descendants("vimapTag"))
+                foreach (var descendant in languageDocument.Descendants("vimapTag"))
                 {
 
                     for (int i = 0; i < updateableGameScreen.wordsList.Count; i++)
@@ -788,7 +788,7 @@ namespace Shared
                 wordsList = descendant1.Attribute("Texts").Value.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
                 wordsList.Capacity = wordsList.Count;
-                foreach (var descendant in launguageDocument.Descendants("vimapTag"))
+                foreach (var descendant in languageDocument.Descendants("vimapTag"))
                 {
 
                     for (int i = 0; i < wordsList.Count; i++)
@@ -825,9 +825,9 @@ namespace Shared
                 updateableGameScreen.Button_Width = updateableGameScreen.Button_Width + Convert.ToInt32((Button_BorderPercentage / 100f) * updateableGameScreen.Button_Width);
                 if (updateableGameScreen.Button_Width < len)
                 {
-                    float temp1 = (float)len / updateableGameScreen.wordsList[maxIndex].Length;//textSize of 1 character
-                    float temp2 = (float)buttonWidth / updateableGameScreen.wordsList[maxIndex].Length;//textWidth of 1 character
-                    scaling = ((updateableGameScreen.Text_Scaling / temp1) * temp2);
+                    float characterWidth = (float)len / updateableGameScreen.wordsList[maxIndex].Length;//textSize of 1 character
+                    float buttonCharacterWidth = (float)buttonWidth / updateableGameScreen.wordsList[maxIndex].Length;//textWidth of 1 character
+                    scaling = ((updateableGameScreen.Text_Scaling / characterWidth) * buttonCharacterWidth);
                     if (scaling > TextScaling_Limit)
                         updateableGameScreen.Text_Scaling = scaling;
                     else
@@ -852,19 +852,19 @@ namespace Shared
             List<string> workingList = new List<string>();
             workingList = updateableGameScreen.wordsList[listIndex].Split(new string[] { "\n", "\\n" }, StringSplitOptions.None).ToList<string>();
             updateableGameScreen.wordsList.RemoveAt(listIndex);
-            string textToAdd; int widthtemp;
-            widthtemp = (int)(Screenwidth / (GameScreen.gameFont.MeasureString("s").X * scaling));
+            string textToAdd; int charactersPerLine;
+            charactersPerLine = (int)(Screenwidth / (GameScreen.gameFont.MeasureString("s").X * scaling));
             
             int startIndex = 0;
 
-            int count_help = widthtemp;
+            int count_help = charactersPerLine;
             int endIndex;
-            int potition_help = 0;
+            int position_help = 0;
             int updateableWordsCount = updateableGameScreen.wordsList.Count;
             for (int j = 0; j < workingList.Count; j++)
             {
                 endIndex = workingList[j].Length - 1;
-                potition_help = 0;
+                position_help = 0;
                 // An empty line, or one of spaces only, is added as it is.
                 if (workingList[j].Trim(' ', (char)(160)).Length == 0)
                 {
@@ -877,19 +877,19 @@ namespace Shared
                     endIndex--;
                 }
                 //calculate the startIndex
-                while (workingList[j][potition_help] == ' ' || workingList[j][potition_help] == (char)(160))
+                while (workingList[j][position_help] == ' ' || workingList[j][position_help] == (char)(160))
                 {
-                    potition_help++;
+                    position_help++;
                 }
-                if (potition_help == 0)
+                if (position_help == 0)
                 {
-                    potition_help++;
+                    position_help++;
                 }
-                textToAdd = workingList[j].Substring(potition_help - 1, endIndex + 1 - (potition_help - 1));
+                textToAdd = workingList[j].Substring(position_help - 1, endIndex + 1 - (position_help - 1));
                 startIndex = 0;
-                count_help = widthtemp;
+                count_help = charactersPerLine;
                 
-                if (widthtemp >= textToAdd.Length)
+                if (charactersPerLine >= textToAdd.Length)
                 {
                     updateableGameScreen.wordsList.Add(textToAdd);
                     continue;
@@ -911,10 +911,10 @@ namespace Shared
                             }
                         }
 
-                        if (textToAdd.Length - (startIndex + count_help) > widthtemp)
+                        if (textToAdd.Length - (startIndex + count_help) > charactersPerLine)
                         {
                             startIndex += count_help;
-                            count_help = widthtemp;
+                            count_help = charactersPerLine;
                             continue;
                         }
                         else

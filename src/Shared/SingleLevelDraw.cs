@@ -171,14 +171,14 @@ namespace Shared
                         // '#' and cells by ','; mode extras are in field 2.
                         string[] levelDataArray = line.Split('~');
 
-                        string[] _actualString = levelDataArray[1].Split('#');
+                        string[] _gridRows = levelDataArray[1].Split('#');
 
-                        rows = _actualString.GetLength(0);
+                        rows = _gridRows.GetLength(0);
 
-                        string[] _temp = _actualString[0].Split(',');
+                        string[] _firstRowCells = _gridRows[0].Split(',');
                         // The column count comes from the first row only; a shorter row later on
                         // would throw while being copied.
-                        cols = _temp.GetLength(0);
+                        cols = _firstRowCells.GetLength(0);
 
                         string[,] _arrayLevel = new string[rows, cols];
 
@@ -186,7 +186,7 @@ namespace Shared
 
                         for (int i = 0; i < rows; i++)
                         {
-                            string[] _arrayColumnLevel = _actualString[i].Split(',');
+                            string[] _arrayColumnLevel = _gridRows[i].Split(',');
 
                             for (int j = 0; j < cols; j++)
                             {

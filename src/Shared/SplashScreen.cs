@@ -98,10 +98,10 @@ namespace Shared
 
                         PList values = (PList)_frames[item.Key];
 
-                        string _slug_name = (string)values["frame"];
+                        string _frameRect = (string)values["frame"];
                         bool _rotated = (bool)values["rotated"];
 
-                        GamePlay.Instance._sprites.Add(key, new SpriteFrame(_slug_name, _rotated, false));
+                        GamePlay.Instance._sprites.Add(key, new SpriteFrame(_frameRect, _rotated, false));
 
                     }
                 }
@@ -177,10 +177,10 @@ namespace Shared
 
                     PList values = (PList)_frames[item.Key];
 
-                    string _slug_name = (string)values["frame"];
+                    string _frameRect = (string)values["frame"];
                     bool _rotated = (bool)values["rotated"];
 
-                    GamePlay.Instance._sprites[key] = new SpriteFrame(_slug_name, _rotated, false);
+                    GamePlay.Instance._sprites[key] = new SpriteFrame(_frameRect, _rotated, false);
                 }
             }
         }
