@@ -220,7 +220,7 @@ namespace Shared
 
             int cell_size = 430 / Math.Max(rows, cols);
             imageWidth = imageHeight = cell_size;
-            leftGap = 240 - cols * cell_size / 2;
+            leftGap = Device_Width / 2 - cols * cell_size / 2;
             upperGap = 414 - rows * cell_size / 2;
             _blockScale = cell_size / 150f;
             SetStarPositions();
@@ -770,7 +770,7 @@ namespace Shared
             spriteBatch.Draw(_assets[7], new Vector2(Device_Width / 2, 50), null, Color.White, 0, new Vector2(_assets[7].Width / 2, _assets[7].Height / 2), 0.67f, SpriteEffects.FlipVertically, 0);
             spriteBatch.DrawString(gameFont, MainPage.TotalCoins + "", new Vector2(55, 28), _fontColor, 0, Vector2.Zero, 0.45f, SpriteEffects.None, 0);
             spriteBatch.DrawString(gameFont, modeString, new Vector2((Device_Width - 0.5f * gameFont.MeasureString(modeString).X) / 2, 10), _fontColor, 0, Vector2.Zero, 0.5f, SpriteEffects.None, 0);
-            DrawNumber(spriteBatch, actual_level + "", new Vector2(240 - (actual_level + "").Length * 15 + 30, 110), Color.White, 0.5f);
+            DrawNumber(spriteBatch, actual_level + "", new Vector2(Device_Width / 2 - (actual_level + "").Length * 15 + 30, 110), Color.White, 0.5f);
             string movesText = "Moves " + moves + " / " + totalTurns;
             spriteBatch.DrawString(gameFont, movesText, new Vector2(Device_Width - 20 - 0.4f * gameFont.MeasureString(movesText).X, 28), _fontColor, 0, Vector2.Zero, 0.4f, SpriteEffects.None, 0);
             if (modeString == "Star")
@@ -790,7 +790,7 @@ namespace Shared
                     DrawTile(_blocks[k], new Vector2(cell.Center.X, cell.Center.Y), 0.35f, Color.White);
             }
             spriteBatch.DrawString(gameFont, isRotationTouchEnable ? "stars" : "tiles", new Vector2(392, 245), Color.White, 0, Vector2.Zero, 0.3f, SpriteEffects.None, 0);
-            spriteBatch.Draw(screenManager.blank, new Rectangle(0, 720, 480, 80), Color.Black * 0.5f);
+            spriteBatch.Draw(screenManager.blank, new Rectangle(0, 720, Device_Width, 80), Color.Black * 0.5f);
             spriteBatch.DrawString(gameFont, "save", new Vector2(215, 745), Color.White, 0, Vector2.Zero, 0.4f, SpriteEffects.None, 0);
         }
         #endregion

@@ -680,7 +680,7 @@ namespace Shared
             // '#', then '~' follows and each starred cell as "r,c#". A 2x2 board A,B/C,D with a
             // star at row 1, column 0 gives "A,B#C,D~1,0#", written as one line on the console. The
             // board is then reset to "None" with no stars.
-            if (screenManager.checkPoints(new Rectangle(0, 720, 480, 80)))
+            if (screenManager.checkPoints(new Rectangle(0, 720, Device_Width, 80)))
             {
                 string _matrixString = "";
                 for (int r = 0; r < rows; r++)
